@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test boots the game through the start's own code (Game.Boot: Intro, LoadAsync, Ready) on a
+/// fresh engine and its own PlayerPrefs file, and reads the game's log.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly StringWriter Log = new StringWriter();
+	readonly TextWriter m_console = Console.Out;
+
+	protected GameTest()
+	{
+		Console.SetOut(Log);
+		Engine.Reset();
+		SRPG_StaticClass.m_buyTest_NoAD = SRPG_StaticClass.m_buyTest_5th = SRPG_StaticClass.m_buyTest_6th = false;
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+		Game.Boot();
+	}
+
+	/// <summary>
+	/// Runs the typed commands and returns what the game printed meanwhile.
+	/// </summary>
+	protected string Run(params string[] lines)
+	{
+		int from = Log.GetStringBuilder().Length;
+		foreach (string line in lines)
+			Game.Run(line);
+		return Log.ToString().Substring(from);
+	}
+
+	protected static T Find<T>(string name) where T : Component
+	{
+		return Game.FindObject(name).GetComponent<T>();
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Console.SetOut(m_console);
+		File.Delete(PlayerPrefs.path);
+	}
+}
