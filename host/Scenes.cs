@@ -290,10 +290,14 @@ public static class Scenes
 		player.GetComponent<csCharStats>().InitStats_Player(hero.className, hero.level, "addAtkBoundary");
 		player.SendMessage("LoadSkill", hero.className, SendMessageOptions.DontRequireReceiver);
 
+		// The slots stand in the default layout round the hero (csSidekickPosManager's def_pos); a
+		// saved formation in use moves them.
 		GameObject formation = Obj("SidekickPosManager");
+		Vector3[] layout = { new Vector3(-1.5f, 0, -1.5f), new Vector3(0, 0, -1.5f), new Vector3(1.5f, 0, -1.5f),
+			new Vector3(0, 0, 1.5f), new Vector3(1.5f, 0, 1.5f), new Vector3(-1.5f, 0, 1.5f) };
 		for (int i = 0; i < 6; i++)
 		{
-			GameObject slot = Obj("SidekickPos" + (i + 1), formation.transform);
+			GameObject slot = Obj("SidekickPos" + (i + 1), formation.transform, null, layout[i]);
 			slot.AddComponent<MeshRenderer>();
 			SphereCollider bound = slot.AddComponent<SphereCollider>();
 			bound.radius = 1f;

@@ -200,6 +200,8 @@ public class CurrentData : csSingleton<CurrentData>
 			m_pickedItems.Clear();
 			// The tick-heal total came from those items on units of the last battle.
 			isThereSomeTickheal = 0;
+			// A declined continue (csGameSceneManager.TryContinue) leaves the enemies stopped.
+			m_bEnemyStop = false;
 			spentTimeThisStage = 0;
 			if (s1.name == null || !s1.name.Contains("Battle"))
 			{

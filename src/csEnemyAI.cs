@@ -199,7 +199,7 @@ public class csEnemyAI : csCharBaseBehavior {
 			if (this.m_bossImmuneTime > 0f) {
 				this.m_bossImmuneTime -= Time.deltaTime;
 				if (this.m_bossImmuneTime <= 0f) {
-					AddImmuneEffect(true);
+					AddImmuneEffect(false);
 				}
 			}
 

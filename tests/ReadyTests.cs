@@ -1,0 +1,245 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The Ready scene's hero ring and unlocks, the buy buttons, the formation editor and the SDK bridge.
+/// Ring slots (hero buy table order): 3 아처02 (판매), 4 마법사02 (골드), 5 워리어 (entered first).
+/// `drag CharacterSetter -95` turns the ring one slot back (to slot 4), -100 coasts two (slot 3).
+/// </summary>
+public class ReadyTests : GameTest
+{
+	static readonly Color Locked = new Color(0, 0, 0);
+	static readonly Color Unselected = new Color(0.1f, 0.1f, 0.1f);
+	static readonly Color Selected = new Color32(180, 180, 180, 255);
+
+	static Color Tint(string hero)
+	{
+		MaterialPropertyBlock b = new MaterialPropertyBlock();
+		Game.FindObject(hero).transform.Find("Body").GetComponent<Renderer>().GetPropertyBlock(b);
+		return b.GetColor("_Color");
+	}
+
+	static string TextOf(string name) { return Find<Text>(name).text; }
+	static bool Active(string name) { return Game.FindObject(name).activeInHierarchy; }
+	static bool CanStart() { return Find<Button>("StartButton").interactable; }
+
+	[Fact]
+	public void HeroRing_TintsByOwnershipSnapsToAHeroAndUnlocksWithGold()
+	{
+		Assert.Equal("워리어", TextOf("CharClass"));
+		Assert.Equal("250", TextOf("CharHp"));
+		Assert.Equal(Selected, Tint("Char_Warrior(Clone)"));
+		Assert.Equal(Unselected, Tint("Char_Healer(Clone)"));
+		Assert.Equal(Locked, Tint("Char_Wizard02(Clone)"));
+		Assert.Equal(Locked, Tint("Char_Archer02(Clone)"));
+
+		Run("drag CharacterSetter -95", "wait 1");
+		Assert.Equal(327.27f, Game.FindObject("CharCenter").transform.localEulerAngles.y, 2);
+		Assert.Equal("마법사02", TextOf("CharClass"));
+		Assert.Equal("1", TextOf("CharLevel"));
+		Assert.Equal("150", TextOf("CharHp"));
+		Assert.Equal("20", TextOf("CharAtk"));
+		Assert.False(CanStart());
+		Assert.Equal("40000", TextOf("BuyGoldButton_Label"));
+		Assert.False(Active("BuyAdsButton"));
+
+		PlayerPrefs.SetInt("SR_GOLD", 30000);
+		Run("click BuyGoldButton");
+		Assert.Equal("골드가 부족합니다.", TextOf("Message"));
+		Run("click Yes", "wait 0.1");
+		Assert.Null(GameObject.FindGameObjectWithTag("WasabiPopup"));
+
+		// Two coupons make exactly the price.
+		Run("type CouponInput WELCOME5000", "type CouponInput GIFT5000", "click BuyGoldButton");
+		Assert.Equal("캐릭터 구매", TextOf("Title"));
+		Assert.Equal("40000 골드로 이 캐릭터를 구매하시겠습니까?", TextOf("Message"));
+		string log = Run("click Yes", "wait 0.1");
+		Assert.Contains("gold -40000 (kind 0) : 0", log);
+		Assert.Equal(0, PlayerPrefs.GetInt("SR_GOLD"));
+		Assert.Equal(1, PlayerPrefs.GetInt("SR_GOLD_CHARACTER_4"));
+		Assert.True(CanStart());
+		Assert.False(Active("BuyGoldButton"));
+		Assert.Equal(Selected, Tint("Char_Wizard02(Clone)"));
+	}
+
+	[Fact]
+	public void HeroRing_StoreAndAdUnlocksGoThroughTheirStandIns()
+	{
+		Run("drag CharacterSetter -100", "wait 2");
+		Assert.Equal("아처02", TextOf("CharClass"));
+		Assert.Equal("60000", TextOf("BuyGoldButton_Label"));
+		string log = Run("send CharacterSetter OnButton_BuyCharacter_Money");
+		Assert.Contains("Warning: store not available : purchase of sr_buy_class_archer_02 failed", log);
+		Assert.DoesNotContain("OnBuy MoneyCharacter Result", log);
+		Assert.False(CanStart());
+
+		ADManager.Instance.MakeAdReadyForTest();
+		Run("drag CharacterSetter 95", "wait 1");
+		Assert.Equal("마법사02", TextOf("CharClass"));
+		Assert.True(Active("BuyAdsButton"));
+		Assert.Contains("ad completed : reward BuyCharacter", Run("click BuyAdsButton"));
+		Assert.Equal(1, PlayerPrefs.GetInt("SR_GOLD_CHARACTER_4"));
+		Assert.True(CanStart());
+		Assert.False(Active("BuyAdsButton"));
+
+		// A recorded store receipt makes the sold hero owned when the ring is built again.
+		csSingleton<IAPMgr_Title>.instance.RecordPurchaseForTest("sr_buy_class_archer_02");
+		Run("scene Ready", "wait 1");
+		Assert.Equal("마법사02", TextOf("CharClass"));
+		Assert.Equal(Unselected, Tint("Char_Archer02(Clone)"));
+		Run("drag CharacterSetter -95", "wait 1");
+		Assert.Equal("아처02", TextOf("CharClass"));
+		Assert.False(Active("BuyGoldButton"));
+		Assert.True(CanStart());
+	}
+
+	[Fact]
+	public void GoldFlag_UnlocksTheSoldHeroButOnlyValueOneUnlocksAGoldHero()
+	{
+		PlayerPrefs.SetInt("SR_GOLD_CHARACTER_3", 1);
+		PlayerPrefs.SetInt("SR_GOLD_CHARACTER_4", 0);
+		Run("drag CharacterSetter -100", "wait 2");
+		Assert.Equal("아처02", TextOf("CharClass"));
+		Assert.False(Active("BuyGoldButton"));
+		Assert.True(CanStart());
+
+		Run("drag CharacterSetter 95", "wait 1");
+		Assert.Equal("마법사02", TextOf("CharClass"));
+		Assert.True(Active("BuyGoldButton"));
+		Assert.False(CanStart());
+	}
+
+	[Fact]
+	public void GoldPopup_NoPaysNothingAndAnAnswerCountsOnce()
+	{
+		PlayerPrefs.SetInt("SR_GOLD", 50000);
+		Run("drag CharacterSetter -95", "wait 1", "click BuyGoldButton");
+		csPopup popup = Find<csPopup>("pfPopup(Clone)");
+		string log = Run("click No");
+		popup.OnYes();
+		Run("wait 0.1");
+		Assert.Contains("\nno\n", log.Replace("\r", ""));
+		Assert.Null(GameObject.FindGameObjectWithTag("WasabiPopup"));
+		Assert.False(PlayerPrefs.HasKey("SR_GOLD_CHARACTER_4"));
+		Assert.Equal(50000, csSingleton<CurrentData>.instance.GetGold());
+		Assert.True(Active("BuyGoldButton"));
+	}
+
+	[Fact]
+	public void LevelUpMoney_IsHalfBelowLevelTwentyAndFullFromIt()
+	{
+		csCharacterSetter setter = Find<csCharacterSetter>("CharacterSetter");
+		CurrentData.CharInfo warrior = csSingleton<CurrentData>.instance.m_charInfo[5];
+		Assert.Equal(100, setter.GetCurrentLevelUpMoney());
+		warrior.level = 19;
+		Assert.Equal(1000, setter.GetCurrentLevelUpMoney());
+		warrior.level = 20;
+		Assert.Equal(2100, setter.GetCurrentLevelUpMoney());
+	}
+
+	[Fact]
+	public void BuyButtons_TurnOnWhenConnectedOpenEnchantAndShowTheSlotBought()
+	{
+		Run("scene Ready");
+		Assert.False(Find<Button>("NoAdButton").interactable);
+		string log = Run("wait 0.1");
+		Assert.Contains("구라처리... 구글에게 sr_buy_NOAD를 샀는지 문의...", log);
+		Assert.True(Find<Button>("NoAdButton").interactable);
+
+		Run("click NoAdButton", "wait 0.2");
+		Assert.Equal("Enchant", SceneManager.GetActiveScene().name);
+		Assert.False(Find<Button>("BuySlot5th").interactable);
+		Assert.Equal("구매완료", TextOf("BuySlot6th_Label"));
+		Assert.False(Active("Slot5"));
+
+		Run("send BuySlot6th OnCallback_BuySlot", "wait 0.1");
+		Assert.True(SRPG_StaticClass.m_buyTest_6th);
+		Assert.False(SRPG_StaticClass.m_buyTest_5th);
+		Assert.True(Active("Slot5"));
+		Assert.False(Active("Slot6"));
+	}
+
+	[Fact]
+	public void IsBuyThisProduct_MatchesNoAdBefore5thBefore6th()
+	{
+		SRPG_StaticClass.m_buyTest_5th = true;
+		Assert.False(SRPG_StaticClass.IsBuyThisProduct("sr_NOAD_5th"));
+		Assert.True(SRPG_StaticClass.IsBuyThisProduct("sr_sidekick_slot_5th"));
+		Assert.False(SRPG_StaticClass.IsBuyThisProduct("sr_sidekick_slot_6th"));
+		Assert.False(SRPG_StaticClass.IsBuyThisProduct("sr_buy_class_archer_02"));
+		Assert.Equal(5, csSingleton<CurrentData>.instance.GetCurrentSidekickCapacity());
+		SRPG_StaticClass.m_buyTest_6th = SRPG_StaticClass.m_buyTest_NoAD = true;
+		Assert.True(SRPG_StaticClass.IsBuyThisProduct("sr_buy_NOAD"));
+		Assert.Equal(6, csSingleton<CurrentData>.instance.GetCurrentSidekickCapacity());
+	}
+
+	[Fact]
+	public void FormationEditor_SavesTheChosenFormationAndTheBattleUsesIt()
+	{
+		Run("click NoAdButton", "wait 0.2");
+		Assert.True(Find<Toggle>("Formation1").isOn);
+		Run("toggle Formation2");
+		Assert.False(Find<Toggle>("Formation1").isOn);
+		Assert.True(Active("Formation1_no"));
+		Assert.False(Active("Formation2_no"));
+
+		string log = Run("click Slot1_HP_Plus", "click Slot1_HP_Plus", "click Slot1_ATK_Plus");
+		Assert.Contains("formation 2 slot 1 HP : 2", log);
+		Assert.Contains("formation 2 slot 1 ATK : 1", log);
+		Assert.Equal("2", TextOf("Slot1_HP"));
+		Assert.False(Active("Slot5"));
+		Run("send BuySlot5th OnCallback_BuySlot", "wait 0.1");
+		Assert.True(Active("Slot5"));
+
+		Assert.Contains("formation 2 saved.", Run("click BackButton", "wait 0.5"));
+		Assert.Equal("Ready", SceneManager.GetActiveScene().name);
+		Assert.Equal("True", PlayerPrefs.GetString("Sidekick_Pos_1_Use"));
+		Assert.Equal("False", PlayerPrefs.GetString("Sidekick_Pos_2_Use"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Sidekick_Pos_2_1_HP"));
+
+		// The battle's formation loads formation 2 with its five slots; the first sidekick the hero
+		// rescues takes slot 1 and its steps (10 HP and 2 attack a step).
+		Run("click StartButton", "wait 1.5");
+		csSidekickPosManager pos = Find<csSidekickPosManager>("SidekickPosManager");
+		Assert.Equal(5, pos.m_배치포인트갯수);
+		Vector3 to = Game.FindObject("Sidekick").transform.position;
+		Run("axis " + System.Math.Sign(to.x) + " " + System.Math.Sign(to.z));
+		for (int i = 0; i < 20 && !pos.m_bLoad[0]; i++) Run("wait 0.5");
+		Run("axis 0 0");
+		Assert.True(pos.m_bLoad[0]);
+		csCharStats sk = Find<csCharStats>("sidekick (rescued)");
+		Assert.Equal(sk.m_ori_maxHp + 20, sk.m_maxHp);
+		Assert.Equal(sk.m_ori_dmg + 2, sk.m_dmg);
+	}
+
+	[Fact]
+	public void FormationEditor_ClampsStepsAndReopensWithTheSavedFormation()
+	{
+		Run("click NoAdButton", "wait 0.2", "toggle Formation3");
+		Assert.DoesNotContain("formation", Run("click Slot2_HP_Minus"));
+		for (int i = 0; i < 11; i++) Run("click Slot2_HP_Plus");
+		Assert.Equal("10", TextOf("Slot2_HP"));
+		Run("click BackButton", "wait 0.5", "click NoAdButton", "wait 0.2");
+		Assert.True(Find<Toggle>("Formation3").isOn);
+		Assert.False(Find<Toggle>("Formation1").isOn);
+		Assert.Equal("10", TextOf("Slot2_HP"));
+		Assert.Equal("0", TextOf("Slot1_HP"));
+	}
+
+	[Fact]
+	public void Sdk_ListenersHandTheJavaCallbacksOnAsManagedData()
+	{
+		string log = Run("sdk init u7 Kim tok9", "sdk initfail no net", "sdk pay sr_noad ord1 NoAds ext1", "sdk payfail cancelled",
+			"sdk query inapp,ord1,sr_noad,e1 subs,ord2,sr_sidekick_slot_5th,e2", "sdk query", "sdk queryfail down");
+		Assert.Contains("onInitializedAction: userId=u7 userName=Kim userToken=tok9", log);
+		Assert.Contains("onInitializeFailedAction: no net", log);
+		Assert.Contains("onPaidAction: productId=sr_noad cpOrderId=ord1 productName=NoAds extension=ext1", log);
+		Assert.Contains("onPayFailedAction: cancelled", log);
+		Assert.Contains("onSuccessAction: 2 purchase(s)", log);
+		Assert.Contains("  itemType=subs cpOrderId=ord2 productId=sr_sidekick_slot_5th extension=e2", log);
+		Assert.Contains("onSuccessAction: 0 purchase(s)", log);
+		Assert.Contains("onFailureAction: down", log);
+		Assert.DoesNotContain("error", log);
+	}
+}
