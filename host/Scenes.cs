@@ -39,10 +39,11 @@ public static class Scenes
 	// ---------------------------------------------------------------- Intro, LoadAsync
 
 	/// <summary>
-	/// The intro animation: its clip ends with the OnIntroDone event.
+	/// The ads start with the game; the intro animation's clip ends with the OnIntroDone event.
 	/// </summary>
 	static void Intro()
 	{
+		csSingleton<UnityAdMgr>.instance.Initialize();
 		GameObject intro = Obj("IntroAnimation");
 		Animator anim = intro.AddComponent<Animator>();
 		anim.AddClip("intro", "OnIntroDone");
@@ -120,6 +121,8 @@ public static class Scenes
 				info.isMain = info.className == cls;
 			SceneManager.LoadScene("Battle");
 		});
+		// Start waits for an entered hero.
+		setter.m_startButton.interactable = false;
 		setter.m_buyButton_Money = Btn("BuyMoneyButton", null, "", setter.OnButton_BuyCharacter_Money, false);
 		setter.m_buyButton_Gold = Btn("BuyGoldButton", null, "", setter.OnButton_BuyCharacter_Gold, false);
 		setter.m_buyButton_Ads = Btn("BuyAdsButton", null, "", setter.OnButton_BuyCharacter_Ads, false);

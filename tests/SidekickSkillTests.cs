@@ -282,7 +282,7 @@ public class SidekickSkillTests : GameTest
 	[Fact]
 	public void SmallParts_AdLog_Bobber_Grid_AutoKill_SoulBackToPool()
 	{
-		csSingleton<UnityAdMgr>.instance.Initialize();
+		// The boot starts the ads.
 		Assert.Contains("renronex ads Initialize - YOUR_UNITY_ADS_GAME_ID", Log.ToString());
 
 		Transform bob = new GameObject("bob").AddComponent<csBobber>().transform;
