@@ -53,29 +53,28 @@ public class csGameSceneManager : MonoBehaviour
 
 	public void OnClickContinue()
 	{
-		if( m_bWaitContinue == false )
-			return;
-		m_bWaitContinue = false;
-		print("continue : OK");
-
-		GameObject waiter = GameObject.FindGameObjectWithTag("WaitContinue");
-		if( waiter )
-			waiter.SendMessage("ContinueResult", true);
-
-		m_canvasContinue.SendMessage("OnContinue_OK");
+		Answer(true);
 	}
 
 	public void OnClickBack()
 	{
+		Answer(false);
+	}
+
+	/// <summary>
+	/// The player's answer goes to the waiting hero (ContinueResult) and to the canvas.
+	/// </summary>
+	private void Answer( bool bContinue )
+	{
 		if( m_bWaitContinue == false )
 			return;
 		m_bWaitContinue = false;
-		print("continue : NO");
+		print("continue : " + (bContinue ? "OK" : "NO"));
 
 		GameObject waiter = GameObject.FindGameObjectWithTag("WaitContinue");
 		if( waiter )
-			waiter.SendMessage("ContinueResult", false);
+			waiter.SendMessage("ContinueResult", bContinue);
 
-		m_canvasContinue.SendMessage("OnContinue_NO");
+		m_canvasContinue.SendMessage(bContinue ? "OnContinue_OK" : "OnContinue_NO");
 	}
 }
