@@ -328,7 +328,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
+			var co = new Coroutine { m_owner = owner, m_methodName = methodName };
 			co.m_stack.Push(routine);
 			s_coroutines.Add(co);
 			Advance(co);
@@ -344,7 +344,6 @@ namespace UnityEngine
 		static void Advance(Coroutine co)
 		{
 			co.m_lastFrame = Time.frameCount;
-			co.m_waitFor = null;
 			co.m_endOfFrame = false;
 			co.m_waitUntil = 0;
 			while (!co.m_done)
@@ -364,7 +363,6 @@ namespace UnityEngine
 				{
 					case WaitForSeconds w: co.m_waitUntil = Time.s_time + w.m_seconds; return;
 					case WaitForEndOfFrame _: co.m_endOfFrame = true; return;
-					case Coroutine other: co.m_waitFor = other; return;
 					case IEnumerator inner: co.m_stack.Push(inner); continue;
 					default: return;
 				}
@@ -383,7 +381,6 @@ namespace UnityEngine
 					continue;
 				}
 				if (co.m_endOfFrame || co.m_lastFrame == Time.frameCount) continue;
-				if (co.m_waitFor != null && !co.m_waitFor.m_done) continue;
 				if (co.m_waitUntil > Time.s_time + 1e-5) continue;
 				Advance(co);
 			}
@@ -427,11 +424,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		Mouse0 = 323, Mouse1, Mouse2,
+		F3 = 284,
 	}
 }

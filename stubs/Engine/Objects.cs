@@ -78,12 +78,7 @@ namespace UnityEngine
 		internal bool m_destroying;
 		string m_tag = "Untagged";
 
-		public GameObject() : this("New Game Object", false) { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool template)
 		{
 			this.name = name;
@@ -101,7 +96,6 @@ namespace UnityEngine
 		public Transform transform => m_transform;
 		public GameObject gameObject => this;
 		public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
-		public int layer { get; set; }
 		public bool CompareTag(string tag) => m_tag == tag;
 		public bool activeSelf => m_activeSelf;
 		public bool activeInHierarchy => !m_destroyed && !m_isTemplate && m_activeSelf
@@ -193,9 +187,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			bool received = Broadcast(this, methodName, parameter);
@@ -211,24 +202,9 @@ namespace UnityEngine
 			return received;
 		}
 
-		/// <summary>An active object by name, or by path "A/B/C" from a root.</summary>
+		/// <summary>An active object by name.</summary>
 		public static GameObject Find(string name)
 		{
-			if (name == null) return null;
-			if (name.Contains('/'))
-			{
-				string path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				string rootName = slash < 0 ? path : path.Substring(0, slash);
-				foreach (GameObject go in Engine.s_objects)
-				{
-					if (go.m_transform.m_parent != null || go.name != rootName || !go.activeInHierarchy) continue;
-					if (slash < 0) return go;
-					Transform t = go.m_transform.Find(path.Substring(slash + 1));
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-				return null;
-			}
 			foreach (GameObject go in Engine.s_objects)
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
@@ -274,9 +250,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => m_gameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => m_gameObject.BroadcastMessage(methodName, parameter);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => m_gameObject.BroadcastMessage(methodName, options);
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => m_gameObject.BroadcastMessage(methodName, parameter, options);
 
 		/// <summary>Live, on an active object.</summary>
@@ -300,7 +273,6 @@ namespace UnityEngine
 			}
 		}
 		internal virtual void OnEnabledChanged() { }
-		public bool isActiveAndEnabled => m_enabled && IsLive;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -323,8 +295,6 @@ namespace UnityEngine
 			}
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.m_root == routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.m_methodName == methodName);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 	}
@@ -334,12 +304,10 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
-		internal IEnumerator m_root;
 		internal string m_methodName;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal double m_waitUntil;
 		internal bool m_endOfFrame;
-		internal Coroutine m_waitFor;
 		internal int m_lastFrame;
 		internal bool m_done;
 	}

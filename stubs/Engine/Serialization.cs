@@ -189,7 +189,6 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name, false);
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.m_activeSelf = src.m_activeSelf;
 			map[src] = go;
 			Transform st = src.m_transform, dt = go.m_transform;
