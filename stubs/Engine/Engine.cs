@@ -29,7 +29,6 @@ namespace UnityEngine
 			Time.deltaTime = dt;
 			Time.s_time += dt;
 			Time.frameCount++;
-			Input.BeginFrame();
 
 			foreach (Component c in s_components.ToArray())
 			{
@@ -46,7 +45,6 @@ namespace UnityEngine
 			RunUpdate("LateUpdate");
 			RunCoroutines(true);
 			ProcessDestroys(false);
-			Input.EndFrame();
 			SceneManager.ProcessPending();
 			Cleanup();
 		}
@@ -66,7 +64,7 @@ namespace UnityEngine
 			Time.s_time = 0;
 			Time.deltaTime = 0f;
 			Time.frameCount = 0;
-			Input.Reset();
+			Input.mousePosition = Vector3.zero;
 			CnControls.CnInputManager.Reset();
 			EventSystems.EventSystem.pointerOverGameObject = false;
 			Physics.Reset();
@@ -407,19 +405,11 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static HashSet<KeyCode> s_pending = new HashSet<KeyCode>();
-		static HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-
 		/// <summary>Set by the host.</summary>
 		public static Vector3 mousePosition { get; set; }
 
-		/// <summary>The key is down during the next Step only.</summary>
-		public static void SetKeyDown(KeyCode key) => s_pending.Add(key);
-		public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
-
-		internal static void BeginFrame() { s_down = s_pending; s_pending = new HashSet<KeyCode>(); }
-		internal static void EndFrame() { s_down = new HashSet<KeyCode>(); }
-		internal static void Reset() { s_pending.Clear(); s_down.Clear(); mousePosition = Vector3.zero; }
+		/// <summary>The start has no keyboard: no key is ever down.</summary>
+		public static bool GetKeyDown(KeyCode key) => false;
 	}
 
 	public enum KeyCode
