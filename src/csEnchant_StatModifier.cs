@@ -53,11 +53,6 @@ public class csEnchant_StatModifier : MonoBehaviour
 		ChangeStep(m_step - 1);
 	}
 
-	public int GetStep()
-	{
-		return m_step;
-	}
-
 	/// <summary>
 	/// Keeps the step within m_minStep..m_maxStep and tells the parent the new step.
 	/// </summary>

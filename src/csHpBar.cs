@@ -10,11 +10,6 @@ public class csHpBar : MonoBehaviour
 	public Text m_text;
 	public Vector3 m_offset = new Vector3(0f, 1.2f, 0f);
 
-	public int m_curHp;
-	public int m_maxHp;
-	public int m_dmg;
-	public float m_ratio = 1f;
-
 	private Transform m_owner;
 	private Transform m_trans;
 
@@ -36,13 +31,8 @@ public class csHpBar : MonoBehaviour
 	/// </summary>
 	public void OnChangeBar2( int cur, int max, int dmg )
 	{
-		m_curHp = Mathf.Max(0, cur);
-		m_maxHp = max;
-		m_dmg = dmg;
-		m_ratio = ( max > 0 ) ? Mathf.Clamp01((float)m_curHp / max) : 0f;
-
 		if( m_text )
-			m_text.text = m_curHp + "/" + m_maxHp;
+			m_text.text = Mathf.Max(0, cur) + "/" + max;
 	}
 
 	private void LateUpdate()

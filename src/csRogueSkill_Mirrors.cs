@@ -20,14 +20,10 @@ public class csRogueSkill_Mirrors : MonoBehaviour
 		m_trans = transform;
 		m_owner = owner;
 
-		if( m_trans.parent != owner.transform )
-			m_trans.SetParent(owner.transform);
 		m_trans.localPosition = ( i == 0 ? Vector3.left : Vector3.right ) * m_sideDist;
 		m_trans.localEulerAngles = Vector3.zero;
 
 		m_stats = GetComponent<csCharStats>();
-		if( m_stats == null )
-			m_stats = gameObject.AddComponent<csCharStats>();
 
 		m_stats.m_classname = "rogue's mirror";
 		m_stats.m_level = stats.m_level;
