@@ -86,7 +86,7 @@ public static class Game
 				}
 				case "spawn":
 				{
-					GameObject e = Scenes.SpawnEnemy(Need(a, 1), F(a, 2), F(a, 3), a.Count > 4 && a[4] == "boss");
+					GameObject e = Get<EnemyManager>("EnemyManager").SpawnEnemy(Need(a, 1), new Vector3(F(a, 2), 0, F(a, 3)), a.Count > 4 && a[4] == "boss");
 					Console.WriteLine("spawned " + e.name + " at " + e.transform.position);
 					break;
 				}

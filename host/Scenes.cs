@@ -222,9 +222,6 @@ public static class Scenes
 
 	// ---------------------------------------------------------------- Battle
 
-	// The wave being fought (the enemies' level).
-	public static int WaveLevel = 1;
-
 	static void Battle()
 	{
 		CurrentData cd = csSingleton<CurrentData>.instance;
@@ -247,7 +244,7 @@ public static class Scenes
 		});
 
 		Obj("PoolManager", null, "PoolManager").AddComponent<csPool_User>();
-		Obj("EnemyManager", null, "EnemyManager");
+		GameObject enemies = Obj("EnemyManager", null, "EnemyManager");
 		Obj("EnemyArmy", null, "EnemyArmy");
 
 		// Where the caged sidekicks appear.
@@ -315,64 +312,13 @@ public static class Scenes
 		player.GetComponent<csCharBaseBehavior>().SetNameAndHpBar(hero.className, bar);
 		camMgr.m_target = player.transform;
 
-		// Caged sidekicks, the clock and the first wave.
+		// Caged sidekicks, the clock and the waves (the first comes at the wave manager's Start).
 		csSingleton<SidekickManager>.instance.InitSidekickIndex();
 		csSingleton<SidekickManager>.instance.SidekickStart();
 		time.SendMessage("StartUpdate");
-		SpawnWave(1);
-	}
-
-	/// <summary>
-	/// The enemies of one wave of the operation table into EnemyArmy round the hero, and the wave
-	/// banner.
-	/// </summary>
-	public static void SpawnWave(int wave)
-	{
-		WaveLevel = wave;
-		TableManager tm = csSingleton<TableManager>.instance;
-		List<trOperationWave.Row> rows = tm.m_operation.FindAll_Timeline(wave.ToString());
-		int n = 0;
-		foreach (trOperationWave.Row row in rows)
-		{
-			trEnemyStat.Row enemy = tm.m_enemyStat.Find_ClassIndex(row.GenIndex);
-			if (enemy == null) continue;
-			int count = int.TryParse(row.GenBundle, out int c) ? c : 1;
-			for (int i = 0; i < count; i++, n++)
-			{
-				float angle = n * 40f * Mathf.Deg2Rad;
-				SpawnEnemy(enemy.className, Mathf.Sin(angle) * 9f, Mathf.Cos(angle) * 9f, row.GenType.Contains("oss"));
-			}
-		}
-		GameObject banner = GameObject.Find("WaveDisplay");
-		if (banner) banner.SendMessage("ShowWave", wave);
-	}
-
-	/// <summary>
-	/// One enemy of the class into EnemyArmy at (x, 0, z), with its stats for the wave level and,
-	/// for a boss or when HP bars are on, an HP bar.
-	/// </summary>
-	public static GameObject SpawnEnemy(string className, float x, float z, bool boss)
-	{
-		trEnemyStat.Row row = csSingleton<TableManager>.instance.m_enemyStat.Find_className(className);
-		if (row == null) throw new System.ArgumentException("no enemy class " + className);
-		GameObject army = GameObject.FindGameObjectWithTag("EnemyArmy");
-		if (army == null) throw new System.InvalidOperationException("no EnemyArmy in this scene");
-
-		GameObject e = Object.Instantiate(Resources.Load("Prefabs/Enemies/" + row.겉모습프리팹) as GameObject);
-		e.tag = "Enemy";
-		e.transform.SetParent(army.transform);
-		e.transform.position = new Vector3(x, 0, z);
-		e.transform.eulerAngles = new Vector3(0, 180f, 0);
-		e.GetComponent<csCharStats>().InitStats_Enemy(className, WaveLevel, "addAtkBoundary", boss);
-		csEnemyAI ai = e.GetComponent<csEnemyAI>();
-		ai.InitEnemy(boss);
-		if (boss || csSingleton<CurrentData>.instance.m_bUseHpBar)
-		{
-			GameObject bar = Object.Instantiate(Resources.Load("Prefabs/UIpf_HPbar") as GameObject);
-			bar.transform.SetParent(GameObject.FindGameObjectWithTag("WorldSpaceUICamera").transform);
-			ai.SetNameAndHpBar(className + "_" + army.transform.childCount, bar);
-		}
-		return e;
+		EnemyManager waves = enemies.AddComponent<EnemyManager>();
+		waves.m_waveDisplay = wave;
+		waves.m_timeText = time;
 	}
 
 	// ---------------------------------------------------------------- helpers

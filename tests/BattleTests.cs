@@ -165,10 +165,12 @@ public class BattleTests : GameTest
 		return Run("spawn " + args).Split("spawned ")[1].Split(' ')[0];
 	}
 
-	// Removes the first wave (it would reach the hero after ~5 s).
+	// Makes the first wave flee (it would reach the hero after ~5 s); with no kill reported, no
+	// next wave comes.
 	void ClearWave()
 	{
-		Run("send 슬라임_1 GetDamage 1000", "send 슬라임_2 GetDamage 1000", "send 고블린_3 GetDamage 1000", "wait 2");
+		SendToEnemies("RunFools");
+		Run("wait 2");
 	}
 
 	[Fact]
@@ -247,13 +249,11 @@ public class BattleTests : GameTest
 		Run("wait 7.4");
 		Assert.Equal("0", clock.text);
 		Assert.True(clock.enabled);
-		// Every frame past the limit takes 10 % of the hero's max HP (260: level 2 from the wave's
-		// 18 exp).
+		// Every frame past the limit takes 10 % of the hero's max HP (250).
 		csCharStats hero = Stats("Player");
-		Assert.Equal(260, hero.m_maxHp);
 		int hp = hero.m_curHp;
 		Game.Step();
-		Assert.Equal(hp - 26, hero.m_curHp);
+		Assert.Equal(hp - 25, hero.m_curHp);
 	}
 
 	[Fact]
@@ -279,19 +279,44 @@ public class BattleTests : GameTest
 		Assert.Equal(hp + 2 * tick, Stats("Player").m_curHp);
 	}
 
-	[Fact]
-	public void TimeBest_ShowsTheRecordOfTheDifficulty()
+	// Kills the wave, waits for the next one and kills it: the stage of the two-timeline operation
+	// table is clear.
+	void ClearStage()
 	{
-		// Difficulty 0 keeps no record: the label stays.
-		Assert.Equal("--:--", Find<Text>("BestTime").text);
-		csSingleton<CurrentData>.instance.m_curDifficult = 1;
-		PlayerPrefs.SetFloat("SR_TIME_RECORD_DIFF_1", 125.7f);
-		Enter();
-		Assert.Equal("02:05", Find<Text>("HighScore").text);
+		SendToEnemies("GetDamage 10003");
+		Run("wait 3.1");
+		SendToEnemies("GetDamage 10003");
 	}
 
 	[Fact]
-	public void WaveBanner_SlidesInWaveNumberAndGoesBack()
+	public void TimeBest_ShowsTheRecordOfTheDifficulty_AClearedStageKeepsTheLowerTime()
+	{
+		// Difficulty 0 shows no record: the label stays.
+		Assert.Equal("--:--", Find<Text>("BestTime").text);
+		CurrentData cd = csSingleton<CurrentData>.instance;
+		cd.m_curDifficult = 1;
+		PlayerPrefs.SetFloat("SR_TIME_RECORD_DIFF_1", 125.7f);
+		Enter();
+		Assert.Equal("02:05", Find<Text>("HighScore").text);
+		ClearStage();
+		float first = cd.spentSumDeltaTime;
+		Assert.Equal(first, PlayerPrefs.GetFloat("SR_TIME_RECORD_DIFF_1"));
+		// A slower clear keeps the record.
+		Run("scene Ready", "wait 1");
+		Enter();
+		Run("wait 1");
+		ClearStage();
+		Assert.True(cd.spentSumDeltaTime > first);
+		Assert.Equal(first, PlayerPrefs.GetFloat("SR_TIME_RECORD_DIFF_1"));
+	}
+
+	/// <summary>
+	/// The wave manager spawns the operation table's timelines: a cleared wave poses the hero, 3 s
+	/// later the next wave comes with its banner, and after the last one the clock and the cages
+	/// stop, the pose stays and the stage's time is the difficulty's first record.
+	/// </summary>
+	[Fact]
+	public void Waves_ClearedWavePosesThenNextComes_LastStopsClockAndSavesRecord()
 	{
 		Enter();
 		Transform banner = Game.FindObject("WaveDisplay").transform;
@@ -300,13 +325,43 @@ public class BattleTests : GameTest
 		Assert.Equal(270f, banner.position.y, 3);
 		Run("wait 1.1");
 		Assert.Equal(-220f, banner.position.x, 3);
-		Run("send WaveDisplay ShowWave 2", "wait 0.2");
+
+		Animator hero = Find<Animator>("Player");
+		SendToEnemies("GetDamage 10003");
+		Assert.True(hero.GetBool("victory"));
+		Run("wait 2.9");
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+		Run("wait 0.2");
+		Assert.True(hero.GetBool("stand") && !hero.GetBool("victory"));
 		Assert.Equal("Wave #2", Find<Text>("WaveText").text);
-		Assert.InRange(banner.position.x, -219f, 99f);
+		// The table's second timeline: two skeleton archers and the ogre as a boss, at level 2.
+		var wave = new System.Collections.Generic.List<string>();
+		foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy"))
+		{
+			csCharStats st = e.GetComponent<csCharStats>();
+			Assert.Equal(2, st.m_level);
+			wave.Add(st.m_classname + ((bool)Field(e.GetComponent<csEnemyAI>(), "m_bIsBoss") ? " boss" : ""));
+		}
+		wave.Sort();
+		Assert.Equal(new[] { "오우거 boss", "해골궁수", "해골궁수" }, wave);
+
+		Assert.False(PlayerPrefs.HasKey("SR_TIME_RECORD_DIFF_0"));
+		SendToEnemies("GetDamage 10003");
+		CurrentData cd = csSingleton<CurrentData>.instance;
+		float time = cd.spentSumDeltaTime;
+		Assert.Equal(time, PlayerPrefs.GetFloat("SR_TIME_RECORD_DIFF_0"));
+		string clock = Find<Text>("TimeText").text;
+		Run("wait 32");
+		Assert.Equal(time, cd.spentSumDeltaTime);
+		Assert.Equal(clock, Find<Text>("TimeText").text);
+		Assert.True(hero.GetBool("victory"));
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+		// The first term's cages are gone after their 30 s, and no term brings more.
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Sidekick"));
 	}
 
 	[Fact]
-	public void Victory_PosesHeroAndRescuedSidekick()
+	public void Victory_ClearedWavePosesHeroAndRescuedSidekick_NextWaveStandsThemUp()
 	{
 		Enter();
 		Run("wait 0.2");
@@ -321,11 +376,11 @@ public class BattleTests : GameTest
 		}
 		Run("axis 0 0");
 		Assert.Equal("Sidekick_Rescued", cage.tag);
-		Run("send Player VictoryAnimation true");
+		SendToEnemies("GetDamage 10003");
 		Assert.Equal(160f, hero.localEulerAngles.y, 3);
 		Assert.True(hero.GetComponent<Animator>().GetBool("victory"));
 		Assert.True(cage.GetComponent<Animator>().GetBool("victory"));
-		Run("send Player VictoryAnimation false");
+		Run("wait 3.1");
 		Assert.True(hero.GetComponent<Animator>().GetBool("stand") && !hero.GetComponent<Animator>().GetBool("victory"));
 		Assert.True(cage.GetComponent<Animator>().GetBool("stand"));
 	}

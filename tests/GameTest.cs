@@ -33,6 +33,15 @@ public abstract class GameTest : IDisposable
 		return Log.ToString().Substring(from);
 	}
 
+	/// <summary>
+	/// Sends the message to every enemy of the army (names with spaces quoted).
+	/// </summary>
+	protected void SendToEnemies(string message)
+	{
+		foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy"))
+			Run("send \"" + e.name + "\" " + message);
+	}
+
 	protected static T Find<T>(string name) where T : Component
 	{
 		return Game.FindObject(name).GetComponent<T>();

@@ -42,15 +42,14 @@ public class SidekickSkillTests : GameTest
 	}
 
 	/// <summary>
-	/// Enters the battle and kills the first wave (as a skill would), so that no enemy hurts the
-	/// sidekicks.
+	/// Enters the battle and makes the first wave flee (as a skill would): no enemy hurts the
+	/// sidekicks, and with no kill reported no next wave comes.
 	/// </summary>
 	void StartBattle()
 	{
 		Run("click StartButton", "wait 0.1");
-		foreach (Transform e in Game.FindObject("EnemyArmy").transform)
-			Run("send \"" + e.name + "\" GetDamage 10003");
-		Run("wait 1");
+		SendToEnemies("RunFools");
+		Run("wait 1.1");
 	}
 
 	/// <summary>
