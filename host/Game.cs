@@ -17,6 +17,10 @@ public static class Game
 {
 	public const float Frame = 1f / 30f;
 
+	// The answers that only the store, the ads or a purchase popup give: send never delivers them.
+	static readonly string[] PurchaseAnswers = { "Callback_AdsCharacter", "callback_MoneyCharacter_Result", "Sale_Callback",
+		"callback_GoldChar_BUY_YES", "OnCallback_BuySlot", "OnTest_BuyNOAD" };
+
 	/// <summary>
 	/// Boots as the game does: Intro (its animation event loads LoadAsync), LoadAsync (loads the
 	/// tables, goes on to Ready), then runs one more second so the Ready scene has set itself up.
@@ -45,7 +49,7 @@ public static class Game
 	/// "double quotes" (show / click / toggle take the rest of the line).
 	///   wait S · axis H V · click NAME · type NAME TEXT · toggle NAME · drag NAME DX ·
 	///   send NAME MESSAGE [ARG] (ARG: int, float, bool, @NAME for that object's Transform, else
-	///   string) · spawn CLASS X Z [boss] · activate NAME (as another script would show it) · scene NAME · show NAME · sdk ... · quit
+	///   string; never a purchase answer) · spawn CLASS X Z [boss] · activate NAME (as another script would show it) · scene NAME · show NAME · sdk ... · quit
 	/// NAME is an object's name, else a tag (e.g. Player).
 	/// </summary>
 	public static void Run(string line)
@@ -80,6 +84,8 @@ public static class Game
 				case "send":
 				{
 					GameObject go = FindObject(Need(a, 1));
+					if (Array.IndexOf(PurchaseAnswers, Need(a, 2)) >= 0)
+						throw new ArgumentException(a[2] + " is answered by the store, the ads or a purchase popup, not sent");
 					if (a.Count > 3) go.SendMessage(Need(a, 2), Arg(string.Join(" ", a.Skip(3))), SendMessageOptions.RequireReceiver);
 					else go.SendMessage(Need(a, 2), SendMessageOptions.RequireReceiver);
 					break;

@@ -129,7 +129,8 @@ public static class Scenes
 		setter.m_virtualButton_Ads = Btn("VirtualAdsButton", null, "", null, false);
 		setter.btn_BuyCharacter = Btn("SaleBuyButton", null, "SALE", setter.Sale_BuyCharacter, false).gameObject;
 		GameObject sale = setter.btn_BuyCharacter;
-		setter.btn_OpenBuyCharacter = Btn("SaleOpenButton", null, "SALE", () => sale.SetActive(true)).gameObject;
+		// A closed offer (status 2, csCharacterSetter.CloseSale) stays closed.
+		setter.btn_OpenBuyCharacter = Btn("SaleOpenButton", null, "SALE", () => sale.SetActive(true), PlayerPrefs.GetInt("int_Sale_Status") != 2).gameObject;
 
 		// Coupons.
 		GameObject panel = Obj("CouponPanel");
@@ -160,33 +161,25 @@ public static class Scenes
 		GameObject editor = Obj("PosManager");
 		csEnchant_PosManager mgr = editor.AddComponent<csEnchant_PosManager>();
 
-		// Four formation toggles, one on at a time (a ToggleGroup), each with its "no" marker.
+		// Four formation toggles, each its formation's use flag (several may be on), each with its
+		// "no" marker; a change shows the marker and the first formation that is on.
 		GameObject group = Obj("FormationGroup");
 		csEnchant_FormationGroup fg = group.AddComponent<csEnchant_FormationGroup>();
 		fg.m_posManager = mgr;
-		var toggles = new List<Toggle>();
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject f = Obj("Formation" + (i + 1), group.transform);
 			Text label = Label("Formation" + (i + 1) + "_Label", f.transform, "Formation " + (i + 1));
 			Obj("Formation" + (i + 1) + "_no", f.transform);
-			Toggle t = f.AddComponent<Toggle>();
-			t.isOn = false;
-			toggles.Add(t);
+			int index = i;
+			f.AddComponent<Toggle>().onValueChanged.AddListener(on =>
+			{
+				fg.OnCheckedNoUse(index, !on);
+				fg.OnToggleChanged();
+			});
 			csEnchant_PosButton pb = f.AddComponent<csEnchant_PosButton>();
 			pb.m_index = i;
 			pb.m_label = label;
-		}
-		foreach (Toggle t in toggles)
-		{
-			Toggle me = t;
-			me.onValueChanged.AddListener(on =>
-			{
-				if (!on) return;
-				foreach (Toggle other in toggles)
-					if (other != me) other.isOn = false;
-				fg.OnToggleChanged();
-			});
 		}
 
 		// One stat modifier parent per slot, each with its five stats and their + / - buttons.

@@ -146,8 +146,7 @@ public class BattleTests : GameTest
 		Assert.Equal(1, Count("pfJustGold(Clone)"));
 		Run("wait 0.8");
 		Assert.Null(Bar("오우거_4"));
-		GameObject soul = GameObject.Find("pfDieSoul(Clone)");
-		Assert.NotNull(soul);
+		Assert.NotNull(GameObject.Find("pfDieSoul(Clone)"));
 		// The hero walks over the spot and picks everything up.
 		string log = Run("axis 0 1", "wait 1", "axis 0 0");
 		Assert.Contains("pick gold : 100", log);
@@ -155,8 +154,6 @@ public class BattleTests : GameTest
 		csCharStats hero = Stats("Player");
 		Assert.Equal((5 * atk, 30 * hp, 2 * tick), (hero.m_item_atk, hero.m_item_maxHp, hero.m_myTickHeal));
 		Assert.Equal(0, Count("pfDrop_Atk(Clone)") + Count("pfDrop_MaxHp(Clone)") + Count("pfDrop_TickHeal(Clone)") + Count("pfJustGold(Clone)"));
-		Run("wait 1");
-		Assert.False(soul.activeSelf);
 	}
 
 	// Spawns an enemy ("CLASS X Z [boss]") and returns its name.

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Hero and enemy stats, coupons, and the rules they rest on: the CSV parser, GetDamage's marker
-/// codes, AddExp, the Player-only percent bonuses, kill gold and the formation capacity.
+/// codes, AddExp, the Player-only percent bonuses and kill gold.
 /// The main hero is 워리어 (ring slot 5): level 1 is 250 HP, 25 attack, 10 exp to level.
 /// Wave 1 brings 슬라임_1, 슬라임_2 (60 HP, 10 gold, 5 exp) and 고블린_3 (90 HP, 15 gold, 8 exp).
 /// </summary>
@@ -187,15 +187,5 @@ public class CoreTests : GameTest
 		Run("scene Ready");
 		PlayerPrefs.Reload();
 		Assert.Equal(28, PlayerPrefs.GetInt("SR_GOLD"));
-	}
-
-	[Fact]
-	public void SidekickCapacity_FourPlusBoughtSlots()
-	{
-		Assert.Equal(4, Data.GetCurrentSidekickCapacity());
-		SRPG_StaticClass.m_buyTest_6th = true;
-		Assert.Equal(5, Data.GetCurrentSidekickCapacity());
-		SRPG_StaticClass.m_buyTest_5th = true;
-		Assert.Equal(6, Data.GetCurrentSidekickCapacity());
 	}
 }

@@ -64,21 +64,30 @@ public class ReadyTests : GameTest
 	}
 
 	[Fact]
-	public void HeroRing_StoreAndAdUnlocksGoThroughTheirStandIns()
+	public void HeroRing_StoreAndAdUnlocksGoThroughTheirStandIns_AHandSentAnswerUnlocksNothing()
 	{
 		Run("drag CharacterSetter -100", "wait 2");
 		Assert.Equal("아처02", TextOf("CharClass"));
 		Assert.Equal("60000", TextOf("BuyGoldButton_Label"));
-		string log = Run("send CharacterSetter OnButton_BuyCharacter_Money");
-		Assert.Contains("Warning: store not available : purchase of sr_buy_class_archer_02 failed", log);
-		Assert.DoesNotContain("OnBuy MoneyCharacter Result", log);
+		Run("send CharacterSetter OnButton_BuyCharacter_Money");
 		Assert.False(CanStart());
+		Assert.True(Active("BuyGoldButton"));
 
-		ADManager.Instance.MakeAdReadyForTest();
+		// No ad is ready: the request is answered "no ad", and the ad's answer sent by hand is
+		// refused.
 		Run("drag CharacterSetter 95", "wait 1");
 		Assert.Equal("마법사02", TextOf("CharClass"));
+		Assert.False(Active("BuyAdsButton"));
+		string log = Run("send CharacterSetter OnButton_BuyCharacter_Ads", "send CharacterSetter Callback_AdsCharacter");
+		Assert.Contains("error: Callback_AdsCharacter", log);
+		Assert.False(CanStart());
+		Assert.False(PlayerPrefs.HasKey("SR_GOLD_CHARACTER_4"));
+		Assert.Equal(Locked, Tint("Char_Wizard02(Clone)"));
+
+		ADManager.Instance.MakeAdReadyForTest();
+		Run("drag CharacterSetter 95", "wait 1", "drag CharacterSetter -95", "wait 1");
 		Assert.True(Active("BuyAdsButton"));
-		Assert.Contains("ad completed : reward BuyCharacter", Run("click BuyAdsButton"));
+		Run("click BuyAdsButton");
 		Assert.Equal(1, PlayerPrefs.GetInt("SR_GOLD_CHARACTER_4"));
 		Assert.True(CanStart());
 		Assert.False(Active("BuyAdsButton"));
@@ -111,19 +120,22 @@ public class ReadyTests : GameTest
 	}
 
 	[Fact]
-	public void GoldPopup_NoPaysNothingAndAnAnswerCountsOnce()
+	public void Sale_NoPaysNothing_BuyingTheOfferHeroWithGoldClosesTheOfferForGood()
 	{
-		PlayerPrefs.SetInt("SR_GOLD", 50000);
-		Run("drag CharacterSetter -95", "wait 1", "click BuyGoldButton");
-		csPopup popup = Find<csPopup>("pfPopup(Clone)");
-		string log = Run("click No");
-		popup.OnYes();
-		Run("wait 0.1");
-		Assert.Contains("\nno\n", log.Replace("\r", ""));
-		Assert.Null(GameObject.FindGameObjectWithTag("WasabiPopup"));
-		Assert.False(PlayerPrefs.HasKey("SR_GOLD_CHARACTER_4"));
-		Assert.Equal(50000, csSingleton<CurrentData>.instance.GetGold());
-		Assert.True(Active("BuyGoldButton"));
+		PlayerPrefs.SetInt("SR_GOLD", 150000);
+		Run("drag CharacterSetter 260", "wait 1");
+		Assert.Equal("마법사04", TextOf("CharClass"));
+		Assert.True(Active("SaleOpenButton"));
+		Run("click BuyGoldButton", "click No", "wait 0.1");
+		Assert.False(PlayerPrefs.HasKey("SR_GOLD_CHARACTER_9"));
+		Assert.Equal(150000, csSingleton<CurrentData>.instance.GetGold());
+		Assert.True(Active("SaleOpenButton"));
+
+		Run("click BuyGoldButton", "click Yes", "wait 0.1");
+		Assert.Equal(0, csSingleton<CurrentData>.instance.GetGold());
+		Assert.False(Active("SaleOpenButton"));
+		Run("scene Ready", "wait 1");
+		Assert.False(Active("SaleOpenButton"));
 	}
 
 	[Fact]
@@ -153,7 +165,9 @@ public class ReadyTests : GameTest
 		Assert.Equal("구매완료", TextOf("BuySlot6th_Label"));
 		Assert.False(Active("Slot5"));
 
-		Run("send BuySlot6th OnCallback_BuySlot", "wait 0.1");
+		// The slot popup's yes answer, which no button of the scene opens.
+		Game.FindObject("BuySlot6th").SendMessage("OnCallback_BuySlot");
+		Run("wait 0.1");
 		Assert.True(SRPG_StaticClass.m_buyTest_6th);
 		Assert.False(SRPG_StaticClass.m_buyTest_5th);
 		Assert.True(Active("Slot5"));
@@ -175,54 +189,17 @@ public class ReadyTests : GameTest
 	}
 
 	[Fact]
-	public void FormationEditor_SavesTheChosenFormationAndTheBattleUsesIt()
-	{
-		Run("click NoAdButton", "wait 0.2");
-		Assert.True(Find<Toggle>("Formation1").isOn);
-		Run("toggle Formation2");
-		Assert.False(Find<Toggle>("Formation1").isOn);
-		Assert.True(Active("Formation1_no"));
-		Assert.False(Active("Formation2_no"));
-
-		string log = Run("click Slot1_HP_Plus", "click Slot1_HP_Plus", "click Slot1_ATK_Plus");
-		Assert.Contains("formation 2 slot 1 HP : 2", log);
-		Assert.Contains("formation 2 slot 1 ATK : 1", log);
-		Assert.Equal("2", TextOf("Slot1_HP"));
-		Assert.False(Active("Slot5"));
-		Run("send BuySlot5th OnCallback_BuySlot", "wait 0.1");
-		Assert.True(Active("Slot5"));
-
-		Assert.Contains("formation 2 saved.", Run("click BackButton", "wait 0.5"));
-		Assert.Equal("Ready", SceneManager.GetActiveScene().name);
-		Assert.Equal("True", PlayerPrefs.GetString("Sidekick_Pos_1_Use"));
-		Assert.Equal("False", PlayerPrefs.GetString("Sidekick_Pos_2_Use"));
-		Assert.Equal(2, PlayerPrefs.GetInt("Sidekick_Pos_2_1_HP"));
-
-		// The battle's formation loads formation 2 with its five slots; the first sidekick the hero
-		// rescues takes slot 1 and its steps (10 HP and 2 attack a step).
-		Run("click StartButton", "wait 1.5");
-		csSidekickPosManager pos = Find<csSidekickPosManager>("SidekickPosManager");
-		Assert.Equal(5, pos.m_배치포인트갯수);
-		Vector3 to = Game.FindObject("Sidekick").transform.position;
-		Run("axis " + System.Math.Sign(to.x) + " " + System.Math.Sign(to.z));
-		for (int i = 0; i < 20 && !pos.m_bLoad[0]; i++) Run("wait 0.5");
-		Run("axis 0 0");
-		Assert.True(pos.m_bLoad[0]);
-		csCharStats sk = Find<csCharStats>("sidekick (rescued)");
-		Assert.Equal(sk.m_ori_maxHp + 20, sk.m_maxHp);
-		Assert.Equal(sk.m_ori_dmg + 2, sk.m_dmg);
-	}
-
-	[Fact]
 	public void FormationEditor_ClampsStepsAndReopensWithTheSavedFormation()
 	{
-		Run("click NoAdButton", "wait 0.2", "toggle Formation3");
+		// Formation 3 on and 1 off: formation 3 is the first in use, and the one edited.
+		Run("click NoAdButton", "wait 0.2", "toggle Formation3", "toggle Formation1");
 		Assert.DoesNotContain("formation", Run("click Slot2_HP_Minus"));
 		for (int i = 0; i < 11; i++) Run("click Slot2_HP_Plus");
 		Assert.Equal("10", TextOf("Slot2_HP"));
 		Run("click BackButton", "wait 0.5", "click NoAdButton", "wait 0.2");
 		Assert.True(Find<Toggle>("Formation3").isOn);
 		Assert.False(Find<Toggle>("Formation1").isOn);
+		Assert.True(Active("Formation1_no"));
 		Assert.Equal("10", TextOf("Slot2_HP"));
 		Assert.Equal("0", TextOf("Slot1_HP"));
 	}

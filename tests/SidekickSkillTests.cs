@@ -150,37 +150,58 @@ public class SidekickSkillTests : GameTest
 		Assert.Equal(5, PlayerPrefs.GetInt("SR_COUNT_SIDEKICK_RESCUE"));
 	}
 
+	static string TextOf(string name) => Find<UnityEngine.UI.Text>(name).text;
+
 	/// <summary>
-	/// The editor's formation in use gives the slots its steps; a second formation marked in use
-	/// is what the battle's formation change moves to, re-applying the bonuses per slot; a fifth
-	/// bought slot adds one; the healer hero heals a hurt sidekick.
+	/// The formation editor with a fifth bought slot: formations 1 and 2 in use with their own
+	/// steps, the others off; the battle's formation change moves between the two, re-applying the
+	/// steps per slot, and skips 3 and 4; the healer hero heals a hurt sidekick.
 	/// </summary>
 	[Fact]
-	public void Formation_StepBonusesPerSlot_ChangePos_SlotProductCapacity_HealerHealsSidekick()
+	public void Formations_EditorKeepsSeveralInUse_BattleSwitchesBetweenThemWithTheirSteps()
 	{
 		SRPG_StaticClass.m_buyTest_5th = true;
-		Run("scene Enchant", "toggle Formation3", "click Slot1_HP_Plus", "click Slot1_HP_Plus", "click Slot1_ATK_Plus",
-			"click Slot1_ANGLE_Plus", "click Slot1_SPD_Plus", "click Slot1_ATKSPD_Plus", "click Slot1_ATKSPD_Plus", "click BackButton", "wait 1");
-		PlayerPrefs.SetString("Sidekick_Pos_1_Use", "False");
-		Run("drag CharacterSetter -320", "wait 1");
-		Assert.Equal("힐러", Find<UnityEngine.UI.Text>("CharClass").text);
-		StartBattle();
+		Run("click NoAdButton", "wait 0.2");
+		Assert.True(Find<UnityEngine.UI.Toggle>("Formation1").isOn);
+		Assert.True(Game.FindObject("Formation2_no").activeSelf);
+		Assert.True(Game.FindObject("Slot5").activeInHierarchy);
+		Assert.False(Game.FindObject("Slot6").activeInHierarchy);
+		Assert.Contains("formation 1 slot 1 HP : 1", Run("click Slot1_HP_Plus"));
 
+		// Formation 2 on as well: the first one on stays shown.
+		Run("toggle Formation2");
+		Assert.False(Game.FindObject("Formation2_no").activeSelf);
+		Assert.Equal("1", TextOf("Slot1_HP"));
+		// Formation 1 off: formation 2 is shown and edited. +2 HP steps (10 each), +1 ATK (2),
+		// +1 ANGLE (5), +1 SPD (0.1), +2 ATKSPD (0.05 each).
+		Run("toggle Formation1");
+		Assert.True(Game.FindObject("Formation1_no").activeSelf);
+		Assert.Equal("0", TextOf("Slot1_HP"));
+		Run("click Slot1_HP_Plus", "click Slot1_HP_Plus", "click Slot1_ATK_Plus", "click Slot1_ANGLE_Plus", "click Slot1_SPD_Plus",
+			"click Slot1_ATKSPD_Plus", "click Slot1_ATKSPD_Plus");
+		// None on: the last one shown stays.
+		Run("toggle Formation2");
+		Assert.Equal("2", TextOf("Slot1_HP"));
+		Run("toggle Formation1", "toggle Formation2", "click BackButton", "wait 1");
+		Assert.Equal("Ready", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+		Run("drag CharacterSetter -320", "wait 1");
+		Assert.Equal("힐러", TextOf("CharClass"));
+		StartBattle();
 		csSidekickPosManager pos = Formation();
 		Assert.Equal(5, pos.m_bLoad.Length);
 		Assert.Equal(5, csSingleton<SidekickManager>.instance.GetListSidekick().Length);
 		Run("wait 1");
 		Assert.All(pos.GetComponentsInChildren<MeshRenderer>(), r => Assert.False(r.enabled));
 
-		// Formation 1 (first in use) has no steps.
+		// Formation 1, the first in use, gives its step.
 		GameObject sk = NextCages()[0];
 		Rescue(sk);
 		csCharStats st = Stats(sk);
-		Assert.Equal(st.m_ori_maxHp, st.m_maxHp);
+		Assert.Equal(st.m_ori_maxHp + 10, st.m_maxHp);
 		Assert.Equal(st.m_ori_dmg, st.m_dmg);
 		Assert.True(pos.GetComponentsInChildren<MeshRenderer>()[4].enabled);
 
-		// Formation 3: +2 HP steps (10 each), +1 ATK (2), +1 ANGLE (5), +1 SPD (0.1), +2 ATKSPD (0.05 each).
 		Run("send Player ChangeSidekickPos");
 		Assert.Equal(st.m_ori_maxHp + 20, st.m_maxHp);
 		Assert.Equal(st.m_ori_dmg + 2, st.m_dmg);
@@ -188,7 +209,8 @@ public class SidekickSkillTests : GameTest
 		Assert.Equal(st.m_ori_spd + 0.1f, st.m_spd, 4);
 		Assert.Equal(st.m_ori_atkCooltime - 0.1f, st.m_atkCooltime, 4);
 		Run("send Player ChangeSidekickPos");
-		Assert.Equal(st.m_ori_maxHp, st.m_maxHp);
+		Assert.Equal(st.m_ori_maxHp + 10, st.m_maxHp);
+		Assert.Equal(st.m_ori_dmg, st.m_dmg);
 
 		// The healer hero heals the hurt sidekick by its damage.
 		Run("send \"sidekick (rescued)\" GetDamage 50");
