@@ -47,6 +47,9 @@ public abstract class GameTest : IDisposable
 		return Game.FindObject(name).GetComponent<T>();
 	}
 
+	protected static string TextOf(string name) { return Find<UnityEngine.UI.Text>(name).text; }
+	protected static bool Active(string name) { return Game.FindObject(name).activeInHierarchy; }
+
 	public void Dispose()
 	{
 		Engine.Reset();

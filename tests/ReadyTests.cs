@@ -20,8 +20,6 @@ public class ReadyTests : GameTest
 		return b.GetColor("_Color");
 	}
 
-	static string TextOf(string name) { return Find<Text>(name).text; }
-	static bool Active(string name) { return Game.FindObject(name).activeInHierarchy; }
 	static bool CanStart() { return Find<Button>("StartButton").interactable; }
 
 	[Fact]

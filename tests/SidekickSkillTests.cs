@@ -150,8 +150,6 @@ public class SidekickSkillTests : GameTest
 		Assert.Equal(5, PlayerPrefs.GetInt("SR_COUNT_SIDEKICK_RESCUE"));
 	}
 
-	static string TextOf(string name) => Find<UnityEngine.UI.Text>(name).text;
-
 	/// <summary>
 	/// The formation editor with a fifth bought slot: formations 1 and 2 in use with their own
 	/// steps, the others off; the battle's formation change moves between the two, re-applying the
@@ -163,19 +161,19 @@ public class SidekickSkillTests : GameTest
 		SRPG_StaticClass.m_buyTest_5th = true;
 		Run("click NoAdButton", "wait 0.2");
 		Assert.True(Find<UnityEngine.UI.Toggle>("Formation1").isOn);
-		Assert.True(Game.FindObject("Formation2_no").activeSelf);
-		Assert.True(Game.FindObject("Slot5").activeInHierarchy);
-		Assert.False(Game.FindObject("Slot6").activeInHierarchy);
+		Assert.True(Active("Formation2_no"));
+		Assert.True(Active("Slot5"));
+		Assert.False(Active("Slot6"));
 		Assert.Contains("formation 1 slot 1 HP : 1", Run("click Slot1_HP_Plus"));
 
 		// Formation 2 on as well: the first one on stays shown.
 		Run("toggle Formation2");
-		Assert.False(Game.FindObject("Formation2_no").activeSelf);
+		Assert.False(Active("Formation2_no"));
 		Assert.Equal("1", TextOf("Slot1_HP"));
 		// Formation 1 off: formation 2 is shown and edited. +2 HP steps (10 each), +1 ATK (2),
 		// +1 ANGLE (5), +1 SPD (0.1), +2 ATKSPD (0.05 each).
 		Run("toggle Formation1");
-		Assert.True(Game.FindObject("Formation1_no").activeSelf);
+		Assert.True(Active("Formation1_no"));
 		Assert.Equal("0", TextOf("Slot1_HP"));
 		Run("click Slot1_HP_Plus", "click Slot1_HP_Plus", "click Slot1_ATK_Plus", "click Slot1_ANGLE_Plus", "click Slot1_SPD_Plus",
 			"click Slot1_ATKSPD_Plus", "click Slot1_ATKSPD_Plus");
@@ -285,7 +283,7 @@ public class SidekickSkillTests : GameTest
 			Engine.Reset();
 			Game.Boot();
 			if (c.dx != 0) Run("drag CharacterSetter " + c.dx, "wait 1");
-			Assert.Equal(c.cls, Find<UnityEngine.UI.Text>("CharClass").text);
+			Assert.Equal(c.cls, TextOf("CharClass"));
 			Run("click StartButton", "wait 1", "send Player Start20LvSkill false", "wait 1.2");
 			GameObject hero = Game.FindObject("Player");
 			Assert.Equal(c.cls, Stats(hero).m_classname);
