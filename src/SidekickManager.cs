@@ -189,9 +189,7 @@ public class SidekickManager : csSingleton<SidekickManager>
 			print("꼬붕매니저 : 작동중지");
 			CancelInvoke();
 			m_sidekickIndexes = null;
-			// Array.Initialize does not clear reference elements, so the slots keep their contents
-			// here.
-			m_listSidekick.Initialize();
+			Array.Clear(m_listSidekick, 0, m_listSidekick.Length);
 		}
 	}
 

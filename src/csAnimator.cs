@@ -72,7 +72,7 @@ public class csAnimator : MonoBehaviour
 
 	public void StopAnimation_Attack()
 	{
-		m_anim.speed = 3f;
+		m_anim.speed = 1f;
 		m_anim.SetBool("attack", false);
 		m_anim.SetBool(m_lastAniName, true);
 	}

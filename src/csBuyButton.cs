@@ -44,7 +44,8 @@ public class csBuyButton : MonoBehaviour
         {
             m_text.text = m_firstBtnText;
         }
-        m_text.text = string.Empty;
+        else
+            m_text.text = string.Empty;
 
         SetActions();
     }

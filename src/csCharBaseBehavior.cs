@@ -401,7 +401,7 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 			return;
 
 		// 무적 상태인 캐릭터에게 0보다 큰 데미지가 들어왔을 때는 무시. -- 점프, 포탈, 점멸
-		if( ( m_bShildOn == true || m_bSkillNoDmg == true ) && dmg > 0 )
+		if( ( m_bShildOn == true || m_bSkillNoDmg == true ) && dmg > 0 && dmg != 10004 )
 		{
 			return;
 		}
@@ -793,9 +793,8 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 		effect.transform.SetParent(this.transform);
 		effect.transform.localPosition = Vector3.zero;
 		
-		// CancelInvoke() with no name drops every pending Invoke on this component, including
-		// other skills' clears and a stun clear, so only the newest skill's clear remains.
-		CancelInvoke();
+		// Only this skill's pending clear is cancelled; other skills' clears and a stun clear stay.
+		CancelInvoke("OnClear_Shield");
 		Invoke("OnClear_Shield", 7f);
 	}
 
@@ -811,7 +810,7 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 		m_trans.localScale = new Vector3(1.7f, 1.7f, 1.7f);
 		gameObject.GetComponent<CapsuleCollider>().radius = 0.1f;
 		
-		CancelInvoke();
+		CancelInvoke("OnClear_Warrior");
 		Invoke("OnClear_Warrior", 7f);
 	}
 
@@ -868,7 +867,7 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 			m_archerEffect.transform.localEulerAngles = Vector3.zero;
 		}
 
-		CancelInvoke();
+		CancelInvoke("OnClear_Archer01");
 		Invoke("OnClear_Archer01", 7f);
 	}
 
@@ -904,7 +903,7 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 			GetComponent<NavMeshAgent>().speed = m_stats.m_spd;
 		}
 		
-		CancelInvoke();
+		CancelInvoke("OnClear_Archer02");
 		Invoke("OnClear_Archer02", 7f);
 	}
 

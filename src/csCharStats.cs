@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -154,11 +155,11 @@ public class csCharStats : MonoBehaviour {
 
 			this.m_dmg = int.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격력);
 
-			this.m_atkCooltime = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격쿨타임);
-			this.m_spd = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).이동속도);
+			this.m_atkCooltime = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격쿨타임, CultureInfo.InvariantCulture);
+			this.m_spd = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).이동속도, CultureInfo.InvariantCulture);
 
-			this.m_range_dist = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격길이);
-			this.m_range_angle = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격범위);
+			this.m_range_dist = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격길이, CultureInfo.InvariantCulture);
+			this.m_range_angle = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격범위, CultureInfo.InvariantCulture);
 
 			this.m_myExp = int.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).필요레벨업경험치);
 			this.m_atk_prefabName = csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).발사체프리팹;
@@ -193,10 +194,10 @@ public class csCharStats : MonoBehaviour {
 		this.m_maxHp = int.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).체력);
 		this.m_curHp = this.m_maxHp;
 		this.m_dmg = int.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격력);
-		this.m_atkCooltime = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격쿨타임);
-		this.m_spd = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).이동속도);
-		this.m_range_dist = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격길이);
-		this.m_range_angle = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격범위);
+		this.m_atkCooltime = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격쿨타임, CultureInfo.InvariantCulture);
+		this.m_spd = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).이동속도, CultureInfo.InvariantCulture);
+		this.m_range_dist = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격길이, CultureInfo.InvariantCulture);
+		this.m_range_angle = float.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).공격범위, CultureInfo.InvariantCulture);
 		this.m_myExp = int.Parse(csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).필요레벨업경험치);
 		this.m_atk_prefabName = csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).발사체프리팹;
 		this.m_atk_effectName = csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(this.m_classname).Find(x => x.레벨.Equals(this.m_level.ToString())).발사체타격효과;
@@ -239,10 +240,10 @@ public class csCharStats : MonoBehaviour {
 		this.m_maxHp = int.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).체력);
 		this.m_curHp = this.m_maxHp;
 		this.m_dmg = int.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).공격력);
-		this.m_atkCooltime = float.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).공격쿨타임);
-		this.m_spd = float.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).이동속도);
-		this.m_range_dist = float.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).공격길이);
-		this.m_range_angle = float.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).공격범위);
+		this.m_atkCooltime = float.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).공격쿨타임, CultureInfo.InvariantCulture);
+		this.m_spd = float.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).이동속도, CultureInfo.InvariantCulture);
+		this.m_range_dist = float.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).공격길이, CultureInfo.InvariantCulture);
+		this.m_range_angle = float.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).공격범위, CultureInfo.InvariantCulture);
 		this.m_myExp = int.Parse(csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).기본퇴치경험치);
 		this.m_atk_prefabName = csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).발사체프리펩;
 		this.m_atk_effectName = csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).피격이펙트;
@@ -266,21 +267,21 @@ public class csCharStats : MonoBehaviour {
 
 		this.m_bossSkillDmgFactor = 1f;
 		if (isBoss) {
-			this.m_bossSkillDmgFactor = float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_스킬효과치);
-			this.m_bossSkillCooltime = float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_스킬쿨타임);
-			this.m_bossHpFactor = float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_HP배수);
+			this.m_bossSkillDmgFactor = float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_스킬효과치, CultureInfo.InvariantCulture);
+			this.m_bossSkillCooltime = float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_스킬쿨타임, CultureInfo.InvariantCulture);
+			this.m_bossHpFactor = float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_HP배수, CultureInfo.InvariantCulture);
 			this.m_bossCurSkillCooltime = this.m_bossSkillCooltime;
 
 			// Truncated scaling. For example, 1000 HP times 1.5 gives 1500, and 333 times 1.5 =
 			// 499.5 gives 499. HP is refilled to the scaled maximum.
 			this.m_maxHp = (int)((float)this.m_maxHp * this.m_bossHpFactor);
 			this.m_curHp = this.m_maxHp;
-			this.m_dmg = (int)((float)this.m_dmg * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_공격력배수));
+			this.m_dmg = (int)((float)this.m_dmg * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_공격력배수, CultureInfo.InvariantCulture));
 			this.m_bossSkill_prefabName = csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).보스전용_스킬프리팹;
 		} else {
-			this.m_maxHp = (int)((float)this.m_maxHp * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).잡몹_HP배수));
+			this.m_maxHp = (int)((float)this.m_maxHp * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).잡몹_HP배수, CultureInfo.InvariantCulture));
 			this.m_curHp = this.m_maxHp;
-			this.m_dmg = (int)((float)this.m_dmg * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).잡몹_공격력배수));
+			this.m_dmg = (int)((float)this.m_dmg * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).잡몹_공격력배수, CultureInfo.InvariantCulture));
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -117,7 +118,7 @@ public class csEnchant_PosManager : MonoBehaviour
     {
         string[] splited = str.Split(',');
         float x, y, z;
-        if (splited.Length >= 3 && float.TryParse(splited[0], out x) && float.TryParse(splited[1], out y) && float.TryParse(splited[2], out z))
+        if (splited.Length >= 3 && float.TryParse(splited[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(splited[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y) && float.TryParse(splited[2], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
         {
             return new Vector3(x, y, z);
         }
@@ -128,7 +129,7 @@ public class csEnchant_PosManager : MonoBehaviour
 
     string Vector3ToString(Vector3 v)
     {
-        return v.x.ToString() + "," + v.y.ToString() + "," + v.z.ToString();
+        return v.x.ToString(CultureInfo.InvariantCulture) + "," + v.y.ToString(CultureInfo.InvariantCulture) + "," + v.z.ToString(CultureInfo.InvariantCulture);
     }
 
     /// <summary>

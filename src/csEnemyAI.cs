@@ -193,9 +193,9 @@ public class csEnemyAI : csCharBaseBehavior {
 		this.Process_HitColorAnimation();
 
 		// A boss becomes angry when its skill cooldown runs out. Every frame while angry it clears
-		// stuns, resets the attack cooldown and removes curse holds. This block is skipped only
-		// until the boss first turns angry.
-		if (this.m_bIsBoss && !this.m_bAngryBoss) {
+		// stuns, resets the attack cooldown and removes curse holds; its immune time counts down
+		// from the moment it turns angry.
+		if (this.m_bIsBoss) {
 			if (this.m_bossImmuneTime > 0f) {
 				this.m_bossImmuneTime -= Time.deltaTime;
 				if (this.m_bossImmuneTime <= 0f) {
@@ -204,7 +204,7 @@ public class csEnemyAI : csCharBaseBehavior {
 			}
 
             this.m_stats.m_bossCurSkillCooltime -= Time.deltaTime;
-            if (this.m_stats.m_bossCurSkillCooltime < 0f)
+            if (!this.m_bAngryBoss && this.m_stats.m_bossCurSkillCooltime < 0f)
             {
                 this.m_bAngryBoss = true;
 				m_bossImmuneTime = 5f;

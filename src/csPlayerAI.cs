@@ -179,7 +179,7 @@ public class csPlayerAI : csCharBaseBehavior {
 		if (bResult){
 			// The resurrect effect spawns at once, while control returns one second later so the
 			// animation can play first.
-			Instantiate(Resources.Load("Prefabs/Etc/Eff_Resurrect_oneShot"), m_trans.position, new Quaternion(0,0,0,0));
+			Instantiate(Resources.Load("Prefabs/Etc/Eff_Resurrect_oneShot"), m_trans.position, Quaternion.identity);
 			m_anim.DoAnimation_Resurrect();
 			Invoke("ResurrectPlayer", 1f);
 		}
@@ -463,13 +463,12 @@ public class csPlayerAI : csCharBaseBehavior {
 			if (army == null)
 				break;
 
-			if (army == null)
-				break;
-
 			if (army.transform.childCount == 0)
 				break;
 
 			yield return new WaitForSeconds(1f);
+			if (army == null)
+				break;
 			print("미티어 데미지");
 
 			for (int j=0; j<army.transform.childCount; ++j)

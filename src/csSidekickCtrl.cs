@@ -73,7 +73,7 @@ public class csSidekickCtrl : csPlayerCtrl {
 		float sqrDist = (m_myPosition.position - m_tran.position).sqrMagnitude;
 
 		// 거리가 너무 멀어지면 추적 시작
-		if (sqrDist > m_positionBound || !m_charBase.GetCurTarget())
+		if (sqrDist > m_positionBound * m_positionBound || !m_charBase.GetCurTarget())
 			bCatchUp = true;
 		
 		

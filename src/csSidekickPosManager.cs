@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Places up to six helper slots, which are the first children of this transform, using one of four
@@ -90,11 +91,11 @@ public class csSidekickPosManager : MonoBehaviour
                     string[] posSplited = posString.Split(',');
                     // The stored string must be "x,y,z" with at least three parts, or the indexing
                     // or float.Parse throws and loading stops.
-                    m_data[i].pos[j].position = new Vector3(float.Parse(posSplited[0]), float.Parse(posSplited[1]), float.Parse(posSplited[2]));
+                    m_data[i].pos[j].position = new Vector3(float.Parse(posSplited[0], CultureInfo.InvariantCulture), float.Parse(posSplited[1], CultureInfo.InvariantCulture), float.Parse(posSplited[2], CultureInfo.InvariantCulture));
 
                     string rotString = PlayerPrefs.GetString("Sidekick_Pos_" + s + "_" + p + "_rotation");
                     string[] rotSplited = rotString.Split(',');
-                    m_data[i].pos[j].rotation = new Vector3(float.Parse(rotSplited[0]), float.Parse(rotSplited[1]), float.Parse(rotSplited[2]));
+                    m_data[i].pos[j].rotation = new Vector3(float.Parse(rotSplited[0], CultureInfo.InvariantCulture), float.Parse(rotSplited[1], CultureInfo.InvariantCulture), float.Parse(rotSplited[2], CultureInfo.InvariantCulture));
 
                     m_data[i].pos[j].stepHp = PlayerPrefs.GetInt("Sidekick_Pos_" + s + "_" + p + "_HP");
                     m_data[i].pos[j].stepAtk = PlayerPrefs.GetInt("Sidekick_Pos_" + s + "_" + p + "_ATK");

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -18,16 +17,6 @@ public class BattleTests : GameTest
 	}
 
 	static csCharStats Stats(string name) { return Find<csCharStats>(name); }
-
-	static object Field(Component c, string name)
-	{
-		for (System.Type t = c.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) return f.GetValue(c);
-		}
-		throw new System.ArgumentException(name);
-	}
 
 	// The HP bar that follows the object (the bars sit under the world-space UI camera).
 	static csHpBar Bar(string owner)
@@ -448,13 +437,19 @@ public class BattleTests : GameTest
 		Assert.False(boss.OnStatusEffects("wizard01", 1f));
 		Assert.NotNull(GameObject.Find("boss_immune_effect(Clone)"));
 		Assert.True((bool)Field(boss, "m_bCanAttack"));
+		// Held angry (enemies stop while the hero waits for a continue): immunity ends 5 s after
+		// the anger began, and its effect goes with it; a later stun is cleared while angry.
+		csSingleton<CurrentData>.instance.m_bEnemyStop = true;
+		Run("wait 5.1");
+		Assert.False(boss.transform.Find("ImmuneEffect").gameObject.activeSelf);
+		Assert.True(boss.OnStatusEffects("wizard01", 3f));
+		Run("wait 0.1");
+		Assert.True((bool)Field(boss, "m_bCanAttack"));
+		csSingleton<CurrentData>.instance.m_bEnemyStop = false;
 		string log = Run("wait 1");
 		Assert.Contains("보스스킬 뻥튀기 :1", log);
 		Assert.False((bool)Field(boss, "m_bAngryBoss"));
 		Assert.InRange(Stats(name).m_bossCurSkillCooltime, 9f, 10f);
-		// Immunity ends 5 s after the anger began, and its effect goes with it.
-		Run("wait 5");
-		Assert.False(boss.transform.Find("ImmuneEffect").gameObject.activeSelf);
 	}
 
 	[Fact]

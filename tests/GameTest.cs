@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -47,6 +49,16 @@ public abstract class GameTest : IDisposable
 		return Game.FindObject(name).GetComponent<T>();
 	}
 
+	protected static object Field(Component c, string name)
+	{
+		for (Type t = c.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null) return f.GetValue(c);
+		}
+		throw new ArgumentException(name);
+	}
+
 	protected static string TextOf(string name) { return Find<UnityEngine.UI.Text>(name).text; }
 	protected static bool Active(string name) { return Game.FindObject(name).activeInHierarchy; }
 
@@ -54,6 +66,7 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Reset();
 		Console.SetOut(m_console);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		File.Delete(PlayerPrefs.path);
 	}
 }

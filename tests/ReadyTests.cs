@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -153,6 +154,17 @@ public class ReadyTests : GameTest
 	{
 		Run("scene Ready");
 		Assert.False(Find<Button>("NoAdButton").interactable);
+		// A first label set in the inspector shows once the button wakes.
+		GameObject labelled = new GameObject("Labelled");
+		labelled.SetActive(false);
+		Text label = new GameObject("Labelled_Label").AddComponent<Text>();
+		label.transform.SetParent(labelled.transform);
+		labelled.AddComponent<Button>();
+		csBuyButton buy = labelled.AddComponent<csBuyButton>();
+		typeof(csBuyButton).GetField("m_firstBtnText", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buy, "광고 제거");
+		labelled.SetActive(true);
+		Assert.Equal("광고 제거", label.text);
+
 		string log = Run("wait 0.1");
 		Assert.Contains("구라처리... 구글에게 sr_buy_NOAD를 샀는지 문의...", log);
 		Assert.True(Find<Button>("NoAdButton").interactable);

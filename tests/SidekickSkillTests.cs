@@ -159,6 +159,11 @@ public class SidekickSkillTests : GameTest
 	public void Formations_EditorKeepsSeveralInUse_BattleSwitchesBetweenThemWithTheirSteps()
 	{
 		SRPG_StaticClass.m_buyTest_5th = true;
+		// On a device whose numbers read "1,5": the saved layout and the tables still read right.
+		CultureInfo device = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		device.NumberFormat.NumberDecimalSeparator = ",";
+		device.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = device;
 		Run("click NoAdButton", "wait 0.2");
 		Assert.True(Find<UnityEngine.UI.Toggle>("Formation1").isOn);
 		Assert.True(Active("Formation2_no"));
@@ -187,6 +192,8 @@ public class SidekickSkillTests : GameTest
 		Assert.Equal("힐러", TextOf("CharClass"));
 		StartBattle();
 		csSidekickPosManager pos = Formation();
+		Assert.Equal(new Vector3(-1.5f, 0, -1.5f), pos.transform.GetChild(0).localPosition);
+		Assert.Equal(1.5f, Stats(Game.FindObject("Player")).m_atkCooltime);
 		Assert.Equal(5, pos.m_bLoad.Length);
 		Assert.Equal(5, csSingleton<SidekickManager>.instance.GetListSidekick().Length);
 		Run("wait 1");
@@ -291,6 +298,17 @@ public class SidekickSkillTests : GameTest
 			Run("wait 7.9");
 			c.on(hero, false);
 		}
+
+		// A shield on the stunned warrior during its own skill: the stun and the skill still clear.
+		Engine.Reset();
+		Game.Boot();
+		Run("click StartButton", "wait 1", "send Player Start20LvSkill false", "wait 1.2");
+		csPlayerAI warrior = Find<csPlayerAI>("Player");
+		Assert.True(warrior.OnStatusEffects("wizard01", 1f));
+		Run("send Player Effect_MaxLvSkill_Shield", "wait 1.1");
+		Assert.True((bool)Field(warrior, "m_bCanAttack"));
+		Run("wait 6");
+		Assert.Equal(1.2f, warrior.transform.localScale.x, 4);
 	}
 
 	/// <summary>
