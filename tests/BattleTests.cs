@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The battle (jobs 4–7, 10–13): moving, attacking and the weapon kinds, rewards and drops, enemy
+/// The battle: moving, attacking and the weapon kinds, rewards and drops, enemy
 /// behaviour, death and continue, the time-attack clock, the wave banner and the victory pose.
 /// Every test enters the battle through the Ready scene's start button with the hero it drags to.
 /// </summary>

@@ -16,7 +16,7 @@ public class CoreTests : GameTest
 
 	void StartBattle() => Run("click StartButton", "wait 0.1");
 
-	// ---------------------------------------------------------------- jobs
+	// ---------------------------------------------------------------- stats and coupons
 
 	[Fact]
 	public void HeroStats_KillsLevelUp_ItemsAndPercents_DebugPanelPrintsThem()

@@ -4,7 +4,7 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Jobs 8 (sidekicks), 9 (max-level skills) and 19 (small parts), played through the start's commands.
+/// Sidekicks, max-level skills and the small parts, played through the start's commands.
 /// </summary>
 public class SidekickSkillTests : GameTest
 {
