@@ -69,15 +69,15 @@ public class SidekickManager : csSingleton<SidekickManager>
 
 	public int GetSurvivedSidekickCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < m_listSidekick.Length; i++)
 		{
 			if (m_listSidekick[i] != null)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -86,25 +86,24 @@ public class SidekickManager : csSingleton<SidekickManager>
 	/// </summary>
 	public bool Heal_Full_OnlyOne()
 	{
-		int survivedSidekickCount = GetSurvivedSidekickCount();
-		if (survivedSidekickCount == 0)
+		if (GetSurvivedSidekickCount() == 0)
 		{
 			return false;
 		}
-		bool flag = true;
-		while (flag)
+		bool searching = true;
+		while (searching)
 		{
-			int num = UnityEngine.Random.Range(0, m_listSidekick.Length);
+			int pick = UnityEngine.Random.Range(0, m_listSidekick.Length);
 			for (int i = 0; i < m_listSidekick.Length; i++)
 			{
-				if (!(m_listSidekick[i] != null) || i != num)
+				if (m_listSidekick[i] == null || i != pick)
 				{
 					continue;
 				}
 				// Passes -100 as the amount to GetDamage; HealAll passes its own value through the
 				// same call.
 				HealToSidekickIndex(i, -100);
-				flag = false;
+				searching = false;
 				break;
 			}
 		}
@@ -126,9 +125,9 @@ public class SidekickManager : csSingleton<SidekickManager>
 	{
 		// RequireReceiver logs an error if the sidekick has no GetDamage handler.
 		m_listSidekick[i].SendMessage("GetDamage", heal, SendMessageOptions.RequireReceiver);
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Effect_Base/CartoonFX_Prefab/CFXM2_PickupHeart3")) as GameObject;
-		gameObject.transform.SetParent(m_listSidekick[i].transform);
-		gameObject.transform.localPosition = Vector3.zero;
+		GameObject heartEffect = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Effect_Base/CartoonFX_Prefab/CFXM2_PickupHeart3")) as GameObject;
+		heartEffect.transform.SetParent(m_listSidekick[i].transform);
+		heartEffect.transform.localPosition = Vector3.zero;
 	}
 
 	private void InitSidekickList()
@@ -143,14 +142,14 @@ public class SidekickManager : csSingleton<SidekickManager>
 	/// </summary>
 	public void SidekickStart()
 	{
-		GameObject gameObject = GameObject.Find("Dummy_Helper");
-		if ((bool)gameObject)
+		GameObject dummyHelper = GameObject.Find("Dummy_Helper");
+		if (dummyHelper)
 		{
 			m_posList = null;
-			m_posList = new Vector3[gameObject.transform.childCount];
-			for (int i = 0; i < gameObject.transform.childCount; i++)
+			m_posList = new Vector3[dummyHelper.transform.childCount];
+			for (int i = 0; i < dummyHelper.transform.childCount; i++)
 			{
-				m_posList[i] = gameObject.transform.GetChild(i).position;
+				m_posList[i] = dummyHelper.transform.GetChild(i).position;
 			}
 		}
 		else
@@ -209,12 +208,12 @@ public class SidekickManager : csSingleton<SidekickManager>
 		// Sized for exactly one main character; with more than one the array is left with trailing
 		// zeros, and with none the loop overflows it.
 		m_sidekickIndexes = new int[csSingleton<CurrentData>.instance.m_charInfo.Length - 1];
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < csSingleton<CurrentData>.instance.m_charInfo.Length; i++)
 		{
 			if (!csSingleton<CurrentData>.instance.m_charInfo[i].isMain)
 			{
-				m_sidekickIndexes[num++] = i;
+				m_sidekickIndexes[count++] = i;
 			}
 		}
 	}
@@ -225,17 +224,17 @@ public class SidekickManager : csSingleton<SidekickManager>
 	/// </summary>
 	private Vector3 GetRandomGenPos()
 	{
-		int num;
+		int index;
 		while (true)
 		{
-			num = UnityEngine.Random.Range(0, m_posList.Length);
-			if (m_posList.Length < 2 || m_lastGenPosIndex != num)
+			index = UnityEngine.Random.Range(0, m_posList.Length);
+			if (m_posList.Length < 2 || m_lastGenPosIndex != index)
 			{
-				m_lastGenPosIndex = num;
+				m_lastGenPosIndex = index;
 				break;
 			}
 		}
-		return m_posList[num];
+		return m_posList[index];
 	}
 
 	/// <summary>
@@ -258,32 +257,32 @@ public class SidekickManager : csSingleton<SidekickManager>
 	{
 		for (int i = 0; i < m_oneTimeMake; i++)
 		{
-			int num = m_sidekickIndexes[UnityEngine.Random.Range(0, m_sidekickIndexes.Length)];
-			string classname = csSingleton<CurrentData>.instance.m_charInfo[num].className;
-			int level = csSingleton<CurrentData>.instance.m_charInfo[num].level;
+			int charIndex = m_sidekickIndexes[UnityEngine.Random.Range(0, m_sidekickIndexes.Length)];
+			string classname = csSingleton<CurrentData>.instance.m_charInfo[charIndex].className;
+			int level = csSingleton<CurrentData>.instance.m_charInfo[charIndex].level;
 			// Appearance prefab comes from the stat row matching both class and level, compared as
 			// strings.
-			string text = csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(classname).Find((trPlayersStat.Row x) => x.레벨.Equals(level.ToString())).겉모습프리팹;
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Characters/" + text)) as GameObject;
-			gameObject.name = "Sidekick";
-			gameObject.tag = "Sidekick";
-			gameObject.transform.position = GetRandomGenPos();
+			string prefabName = csSingleton<TableManager>.instance.m_playerStat.FindAll_클래스(classname).Find((trPlayersStat.Row x) => x.레벨.Equals(level.ToString())).겉모습프리팹;
+			GameObject sidekick = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Characters/" + prefabName)) as GameObject;
+			sidekick.name = "Sidekick";
+			sidekick.tag = "Sidekick";
+			sidekick.transform.position = GetRandomGenPos();
 			// Yaw is set to 0 here and to 180 after the components are configured.
-			gameObject.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+			sidekick.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 			if (csSingleton<CurrentData>.instance.m_bUseHpBar)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIpf_HPbar")) as GameObject;
-				gameObject2.transform.SetParent(GameObject.FindGameObjectWithTag("WorldSpaceUICamera").transform);
-				gameObject.SendMessage("SetHpBar", gameObject2, SendMessageOptions.RequireReceiver);
-				gameObject2.SetActive(false);
+				GameObject hpBar = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIpf_HPbar")) as GameObject;
+				hpBar.transform.SetParent(GameObject.FindGameObjectWithTag("WorldSpaceUICamera").transform);
+				sidekick.SendMessage("SetHpBar", hpBar, SendMessageOptions.RequireReceiver);
+				hpBar.SetActive(false);
 			}
-			gameObject.GetComponent<csCharStats>().InitStats_Player(classname, level, "addAtkBoundary");
-			gameObject.GetComponent<csAnimator>().ChangeAnimation("stun");
-			gameObject.GetComponentInChildren<cakeslice.Outline>().color = 2;
-			gameObject.transform.eulerAngles = new Vector3(0f, 180f, 0f);
+			sidekick.GetComponent<csCharStats>().InitStats_Player(classname, level, "addAtkBoundary");
+			sidekick.GetComponent<csAnimator>().ChangeAnimation("stun");
+			sidekick.GetComponentInChildren<cakeslice.Outline>().color = 2;
+			sidekick.transform.eulerAngles = new Vector3(0f, 180f, 0f);
 			// Survives scene loads, so these objects outlive the battle scene unless removed
 			// elsewhere.
-			UnityEngine.Object.DontDestroyOnLoad(gameObject);
+			UnityEngine.Object.DontDestroyOnLoad(sidekick);
 			m_curCount++;
 		}
 	}

@@ -27,10 +27,10 @@ public class csDebugDataParent : MonoBehaviour
     private void UpdateData()
     {
         // Does nothing when no Player-tagged object exists. The player must carry csCharStats.
-        GameObject m_player = GameObject.FindGameObjectWithTag("Player");
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
 
-        if (m_player == null) return;
-        csCharStats stat = m_player.GetComponent<csCharStats>();
+        if (player == null) return;
+        csCharStats stat = player.GetComponent<csCharStats>();
 
         string str1 = "주인공의 현재 레벨 : " + stat.m_level;
         string str2 = "기본공격력 : " + stat.m_ori_dmg + "\n장비공격력 : " + stat.m_item_atk;

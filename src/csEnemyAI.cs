@@ -107,20 +107,20 @@ public class csEnemyAI : csCharBaseBehavior {
 		if (GameObject.FindGameObjectWithTag("TheEvilObject")) {
 			return GameObject.FindGameObjectWithTag("TheEvilObject");
 		}
-		float num = Vector3.Distance(GameObject.FindGameObjectWithTag("Player").transform.position, this.m_trans.position);
-		float num2 = num;
+		float closestDist = Vector3.Distance(GameObject.FindGameObjectWithTag("Player").transform.position, this.m_trans.position);
+		float playerDist = closestDist;
 
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Sidekick_Rescued");
-		int num3 = 0;
-		for (int i = 0; i < array.Length; i++) {
-			float num4 = Vector3.Distance(array[i].transform.position, this.m_trans.position);
-			if (num > num4) {
-				num = num4;
-				num3 = i;
+		GameObject[] rescued = GameObject.FindGameObjectsWithTag("Sidekick_Rescued");
+		int closestIndex = 0;
+		for (int i = 0; i < rescued.Length; i++) {
+			float dist = Vector3.Distance(rescued[i].transform.position, this.m_trans.position);
+			if (closestDist > dist) {
+				closestDist = dist;
+				closestIndex = i;
 			}
 		}
-		if (num < num2) {
-			return array[num3];
+		if (closestDist < playerDist) {
+			return rescued[closestIndex];
 		}
 		return GameObject.FindGameObjectWithTag("Player");
 	}

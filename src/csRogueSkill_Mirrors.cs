@@ -15,12 +15,12 @@ public class csRogueSkill_Mirrors : MonoBehaviour
 	private Transform m_trans;
 	private bool m_bStarted = false;
 
-	public void InitMirrors( csPlayerAI owner, csCharStats stats, int i )
+	public void InitMirrors( csPlayerAI owner, csCharStats stats, int side )
 	{
 		m_trans = transform;
 		m_owner = owner;
 
-		m_trans.localPosition = ( i == 0 ? Vector3.left : Vector3.right ) * m_sideDist;
+		m_trans.localPosition = ( side == 0 ? Vector3.left : Vector3.right ) * m_sideDist;
 		m_trans.localEulerAngles = Vector3.zero;
 
 		m_stats = GetComponent<csCharStats>();
@@ -38,7 +38,7 @@ public class csRogueSkill_Mirrors : MonoBehaviour
 		m_stats.m_atk_effectName = stats.m_atk_effectName;
 
 		m_bStarted = true;
-		print("rogue's mirror " + i + " : " + owner.name);
+		print("rogue's mirror " + side + " : " + owner.name);
 		Destroy(gameObject, m_duration);
 	}
 

@@ -8,20 +8,20 @@ public class csTestTransforms : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
     {
-        int a = 0;
-        int b = 0;
+        int column = 0;
+        int row = 0;
 
         for (int i = 0; i < transform.childCount; i++)
         {
-            a++;
-            transform.GetChild(i).position += Vector3.right * a;
-            transform.GetChild(i).position += Vector3.forward * b;
+            column++;
+            transform.GetChild(i).position += Vector3.right * column;
+            transform.GetChild(i).position += Vector3.forward * row;
             // Integer division gives 0 for fewer than 10 children, which puts every child in its
             // own row.
-            if (a > transform.childCount / 10)
+            if (column > transform.childCount / 10)
             {
-                b++;
-                a = 0;
+                row++;
+                column = 0;
             }
         }
 	}

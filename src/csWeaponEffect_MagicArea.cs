@@ -67,18 +67,18 @@ public class csWeaponEffect_MagicArea : csWeaponEffect {
             }
             else if (state == 1)
             {
-                Collider[] c = Physics.OverlapSphere(m_trans.position, 1f);
+                Collider[] hits = Physics.OverlapSphere(m_trans.position, 1f);
 
-                for (int i = 0; i < c.Length; i++)
+                for (int i = 0; i < hits.Length; i++)
                 {
-                    if (c[i].CompareTag(m_enemyTag) || c[i].CompareTag(m_enemyTag2) || c[i].CompareTag(m_enemyTag3))
+                    if (hits[i].CompareTag(m_enemyTag) || hits[i].CompareTag(m_enemyTag2) || hits[i].CompareTag(m_enemyTag3))
                     {
                         // Only capsule colliders take damage, so an enemy with several colliders
                         // is hit at most once through its capsule.
-                        if (c[i] is CapsuleCollider)
+                        if (hits[i] is CapsuleCollider)
                         {
-                            c[i].gameObject.SendMessage("GetDamage", m_dmg, SendMessageOptions.DontRequireReceiver);
-                            AttachBuffToTarget(c[i].transform);
+                            hits[i].gameObject.SendMessage("GetDamage", m_dmg, SendMessageOptions.DontRequireReceiver);
+                            AttachBuffToTarget(hits[i].transform);
                         }
                     }
                 }
