@@ -51,17 +51,17 @@ public class EnemyManager : MonoBehaviour
 		m_wave++;
 
 		TableManager tm = csSingleton<TableManager>.instance;
-		int n = 0;
+		int spawned = 0;
 		foreach( trOperationWave.Row row in tm.m_operation.FindAll_Timeline(m_wave.ToString()) )
 		{
 			trEnemyStat.Row enemy = tm.m_enemyStat.Find_ClassIndex(row.GenIndex);
 			if( enemy == null )
 				continue;
 			int count = int.TryParse(row.GenBundle, out int c) ? c : 1;
-			for( int i = 0; i < count; i++, n++ )
+			for( int i = 0; i < count; i++, spawned++ )
 			{
-				float angle = n * 40f * Mathf.Deg2Rad;
-				SpawnEnemy(enemy.className, new Vector3(Mathf.Sin(angle) * 9f, 0, Mathf.Cos(angle) * 9f), row.GenType.Contains("oss"));
+				float angle = spawned * 40f * Mathf.Deg2Rad;
+				SpawnEnemy(enemy.className, new Vector3(Mathf.Sin(angle) * 9f, 0, Mathf.Cos(angle) * 9f), row.GenType == "Boss");
 			}
 		}
 		if( m_waveDisplay )
@@ -99,13 +99,13 @@ public class EnemyManager : MonoBehaviour
 			throw new System.ArgumentException("no enemy class " + className);
 		GameObject army = GameObject.FindGameObjectWithTag("EnemyArmy");
 
-		GameObject e = Instantiate(Resources.Load("Prefabs/Enemies/" + row.겉모습프리팹) as GameObject);
-		e.tag = "Enemy";
-		e.transform.SetParent(army.transform);
-		e.transform.position = pos;
-		e.transform.eulerAngles = new Vector3(0, 180f, 0);
-		e.GetComponent<csCharStats>().InitStats_Enemy(className, m_wave, "addAtkBoundary", bBoss);
-		csEnemyAI ai = e.GetComponent<csEnemyAI>();
+		GameObject enemy = Instantiate(Resources.Load("Prefabs/Enemies/" + row.겉모습프리팹) as GameObject);
+		enemy.tag = "Enemy";
+		enemy.transform.SetParent(army.transform);
+		enemy.transform.position = pos;
+		enemy.transform.eulerAngles = new Vector3(0, 180f, 0);
+		enemy.GetComponent<csCharStats>().InitStats_Enemy(className, m_wave, "addAtkBoundary", bBoss);
+		csEnemyAI ai = enemy.GetComponent<csEnemyAI>();
 		ai.InitEnemy(bBoss);
 		if( bBoss || csSingleton<CurrentData>.instance.m_bUseHpBar )
 		{
@@ -113,6 +113,6 @@ public class EnemyManager : MonoBehaviour
 			bar.transform.SetParent(GameObject.FindGameObjectWithTag("WorldSpaceUICamera").transform);
 			ai.SetNameAndHpBar(className + "_" + army.transform.childCount, bar);
 		}
-		return e;
+		return enemy;
 	}
 }
