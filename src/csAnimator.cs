@@ -99,7 +99,7 @@ public class csAnimator : MonoBehaviour
 	/// </summary>
 	public void ChangeAnimation(string aniName)
 	{
-		if (!(m_lastAniName == aniName))
+		if (m_lastAniName != aniName)
 		{
 			m_anim.speed = 1f;
 			m_anim.SetBool(m_lastAniName, false);
@@ -153,11 +153,11 @@ public class csAnimator : MonoBehaviour
 	/// </summary>
 	public void OnAttack()
 	{
-		if ((bool)공격효과음)
+		if (공격효과음)
 		{
 			csSingleton<DeviceManager>.instance.PlaySound(공격효과음);
 		}
-		if ((UnityEngine.Random.Range(0, 10) > 8) && (bool)랜덤_공격효과음_기합같은거)
+		if ((UnityEngine.Random.Range(0, 10) > 8) && 랜덤_공격효과음_기합같은거)
 		{
 			csSingleton<DeviceManager>.instance.PlaySound(랜덤_공격효과음_기합같은거);
 		}

@@ -44,7 +44,7 @@ public class csCameraManager : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if ((bool)m_target && !m_bStopFollow)
+		if (m_target && !m_bStopFollow)
 		{
 			// Follows on x and z only, holding height and staying 17.9 units behind the target on
 			// z.

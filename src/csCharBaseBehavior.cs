@@ -401,7 +401,7 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 			return;
 
 		// 무적 상태인 캐릭터에게 0보다 큰 데미지가 들어왔을 때는 무시. -- 점프, 포탈, 점멸
-		if( ( m_bShildOn == true || m_bSkillNoDmg == true ) && dmg > 0 && dmg != 10004 )
+		if( ( m_bShildOn == true || m_bSkillNoDmg == true ) && dmg > 0 && dmg != (int)DamType.TYPE.Heal )
 		{
 			return;
 		}
@@ -419,7 +419,7 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 			dmg = (int)(m_stats.m_maxHp * 0.25f);
 			SendMessage("SetMorningJump", SendMessageOptions.DontRequireReceiver);
 		}
-		else if( dmg == 10002 ) // 10%의 고정 대미지.
+		else if( dmg == (int)DamType.TYPE.TimeAttackExceed ) // 10%의 고정 대미지.
 		{
 			dmg = (int)(m_stats.m_maxHp * 0.1f);
 		}
@@ -427,7 +427,7 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 		{
 			dmg = m_stats.m_curHp;
 		}
-		else if( dmg == 10004 ) // 틱 단위 회복.
+		else if( dmg == (int)DamType.TYPE.Heal ) // 틱 단위 회복.
 		{
 			// A tick heal at full health returns early, so it adds no report entry and no bar
 			// refresh.
@@ -648,10 +648,10 @@ public class csCharBaseBehavior : MonoBehaviour // get damage, attack logic, mon
 	// 참조가 필요없을 때 삭제 처리 하기 위해..... 
 	private void ShowSoul()
 	{
-		var soul = GameObject.FindGameObjectWithTag("PoolManager");
-		if (soul != null)
+		var poolManager = GameObject.FindGameObjectWithTag("PoolManager");
+		if (poolManager != null)
 		{
-			soul.SendMessage("OnUnitDie", transform, SendMessageOptions.DontRequireReceiver);
+			poolManager.SendMessage("OnUnitDie", transform, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -73,8 +73,6 @@ public class csCharStats : MonoBehaviour {
 	/// The bLog parameter is not read.
 	/// </summary>
 	private void CalcMyNewStats(bool bLog = true) {
-		int maxHp = this.m_maxHp;
-		int dmg = this.m_dmg;
 		this.m_maxHp = this.m_ori_maxHp + this.m_item_maxHp;
 		this.m_dmg = this.m_ori_dmg + this.m_item_atk;
 
@@ -145,9 +143,9 @@ public class csCharStats : MonoBehaviour {
 				return;
 			}
 
-			GameObject gameObject = Object.Instantiate(Resources.Load("Prefabs/Etc/LvUpEffect") as GameObject);
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = Vector3.zero;
+			GameObject lvUpEffect = Object.Instantiate(Resources.Load("Prefabs/Etc/LvUpEffect") as GameObject);
+			lvUpEffect.transform.parent = base.transform;
+			lvUpEffect.transform.localPosition = Vector3.zero;
 
 			// Each field repeats the same row lookup. A missing class/level row makes Find return
 			// null and throws.
@@ -274,14 +272,14 @@ public class csCharStats : MonoBehaviour {
 
 			// Truncated scaling. For example, 1000 HP times 1.5 gives 1500, and 333 times 1.5 =
 			// 499.5 gives 499. HP is refilled to the scaled maximum.
-			this.m_maxHp = (int)((float)this.m_maxHp * this.m_bossHpFactor);
+			this.m_maxHp = (int)(this.m_maxHp * this.m_bossHpFactor);
 			this.m_curHp = this.m_maxHp;
-			this.m_dmg = (int)((float)this.m_dmg * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_공격력배수, CultureInfo.InvariantCulture));
+			this.m_dmg = (int)(this.m_dmg * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).보스_공격력배수, CultureInfo.InvariantCulture));
 			this.m_bossSkill_prefabName = csSingleton<TableManager>.instance.m_enemyStat.FindAll_className(this.m_classname).Find(x => x.className.Equals(this.m_classname)).보스전용_스킬프리팹;
 		} else {
-			this.m_maxHp = (int)((float)this.m_maxHp * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).잡몹_HP배수, CultureInfo.InvariantCulture));
+			this.m_maxHp = (int)(this.m_maxHp * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).잡몹_HP배수, CultureInfo.InvariantCulture));
 			this.m_curHp = this.m_maxHp;
-			this.m_dmg = (int)((float)this.m_dmg * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).잡몹_공격력배수, CultureInfo.InvariantCulture));
+			this.m_dmg = (int)(this.m_dmg * float.Parse(csSingleton<TableManager>.instance.m_bossRuler.Find_난이도(csSingleton<CurrentData>.instance.m_curDifficult.ToString()).잡몹_공격력배수, CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -292,11 +290,11 @@ public class csCharStats : MonoBehaviour {
 	/// </summary>
 	private void AddAtkBoundary(int order = 0) {
 		if (order == 0) {
-			string str = "Collider_Atk_" + this.m_range_angle.ToString();
-			GameObject gameObject = Object.Instantiate(Resources.Load("Prefabs/Collider/" + str) as GameObject);
-			gameObject.transform.SetParent(base.transform);
-			gameObject.transform.localScale = new Vector3(this.m_range_dist, this.m_range_dist, this.m_range_dist);
-			gameObject.transform.localPosition = Vector3.zero;
+			string colliderName = "Collider_Atk_" + this.m_range_angle.ToString();
+			GameObject atkCollider = Object.Instantiate(Resources.Load("Prefabs/Collider/" + colliderName) as GameObject);
+			atkCollider.transform.SetParent(base.transform);
+			atkCollider.transform.localScale = new Vector3(this.m_range_dist, this.m_range_dist, this.m_range_dist);
+			atkCollider.transform.localPosition = Vector3.zero;
 		}
 		base.gameObject.AddComponent<SphereCollider>();
 		base.gameObject.GetComponent<SphereCollider>().isTrigger = true;

@@ -521,13 +521,13 @@ public class csCharacterSetter : MonoBehaviour
             // it or clear it.
             m_buyIndex = m_enterIndex;
 
-            GameObject popup = Instantiate(Resources.Load("Prefabs/UI/pfPopup") as GameObject) as GameObject;
+            GameObject popup = Instantiate(Resources.Load("Prefabs/UI/pfPopup") as GameObject);
             popup.GetComponent<csPopup>().InitPopup(csSingleton<GameTextManager>.instance.GetTextFromTable("BUYCHARACTER"), string.Format(csSingleton<GameTextManager>.instance.GetTextFromTable("ASK_CHARACTER_BUY_WITH_GOLD"), price),
                     callback_GoldChar_BUY_YES, callback_GoldChar_BUY_NO);
         }
         else
         {
-            GameObject popup = Instantiate(Resources.Load("Prefabs/UI/pfPopup") as GameObject) as GameObject;
+            GameObject popup = Instantiate(Resources.Load("Prefabs/UI/pfPopup") as GameObject);
             popup.GetComponent<csPopup>().InitPopup(csSingleton<GameTextManager>.instance.GetTextFromTable("BUYCHARACTER"), csSingleton<GameTextManager>.instance.GetTextFromTable("CHARACTER_BUY_NOT_ENOUGH_GOLD"),
                     null, null);
         }

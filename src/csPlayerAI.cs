@@ -17,7 +17,7 @@ public class csPlayerAI : csCharBaseBehavior {
 	private MaterialPropertyBlock props_buyCharacter = null;
 	private int m_buyCharacter = 0;
 
-	private Color whiteColor = (Color)new Color32(180, 180, 180, 255);
+	private Color whiteColor = new Color32(180, 180, 180, 255);
 
 	protected override void Start() {
 		base.Start();
@@ -453,9 +453,9 @@ public class csPlayerAI : csCharBaseBehavior {
 	/// stopping early once the army is gone or empty.
 	/// </summary>
 	private IEnumerator MaxLvSkill_Wizard04(){
-		GameObject me = GameObject.Instantiate(Resources.Load("Prefabs/MaxLvSkill/MeteorSwarm") as GameObject);
-		me.transform.position = m_trans.position;
-		me.GetComponent<DigitalRuby.PyroParticles.MeteorSwarmScript>().InitMeteor(m_trans.position);
+		GameObject meteor = GameObject.Instantiate(Resources.Load("Prefabs/MaxLvSkill/MeteorSwarm") as GameObject);
+		meteor.transform.position = m_trans.position;
+		meteor.GetComponent<DigitalRuby.PyroParticles.MeteorSwarmScript>().InitMeteor(m_trans.position);
 
 		GameObject army = GameObject.FindGameObjectWithTag("EnemyArmy");
 
@@ -554,7 +554,7 @@ public class csPlayerAI : csCharBaseBehavior {
 	/// </summary>
 	private void OnBuyCharacter(){
 		m_buyCharacter = 0;
-		props_buyCharacter.SetColor("_Color", (Color)new Color32(180, 180, 180, 255));
+		props_buyCharacter.SetColor("_Color", whiteColor);
 		for (int i=0; i<m_buyRenderer.Length; ++i)
 			m_buyRenderer[i].SetPropertyBlock(props_buyCharacter);
 	}

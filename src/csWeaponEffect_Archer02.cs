@@ -87,7 +87,6 @@ public class csWeaponEffect_Archer02 : csWeaponEffect
     /// </summary>
     public void Archer02MaxSkillOn()
     {
-        m_moveSpd = m_moveSpd;
         m_bIgnoreWall = true;
         m_bPenetration = true;
     }
