@@ -54,57 +54,57 @@ public static class Game
 	/// </summary>
 	public static void Run(string line)
 	{
-		List<string> a = Split(line);
-		if (a.Count == 0 || a[0].StartsWith("#")) return;
+		List<string> args = Split(line);
+		if (args.Count == 0 || args[0].StartsWith("#")) return;
 		Console.WriteLine("> " + line.Trim());
 		try
 		{
-			switch (a[0])
+			switch (args[0])
 			{
-				case "wait": Wait(F(a, 1)); break;
+				case "wait": Wait(FloatArg(args, 1)); break;
 				case "axis":
-					CnInputManager.SetAxis("Horizontal", F(a, 1));
-					CnInputManager.SetAxis("Vertical", F(a, 2));
+					CnInputManager.SetAxis("Horizontal", FloatArg(args, 1));
+					CnInputManager.SetAxis("Vertical", FloatArg(args, 2));
 					break;
-				case "click": Click(Rest(a, 1)); break;
+				case "click": Click(Rest(args, 1)); break;
 				case "type":
 				{
-					InputField f = Get<InputField>(Need(a, 1));
-					f.text = a.Count > 2 ? string.Join(" ", a.Skip(2)) : "";
+					InputField f = Get<InputField>(Need(args, 1));
+					f.text = args.Count > 2 ? string.Join(" ", args.Skip(2)) : "";
 					f.onEndEdit.Invoke(f.text);
 					break;
 				}
 				case "toggle":
 				{
-					Toggle t = Get<Toggle>(Rest(a, 1));
+					Toggle t = Get<Toggle>(Rest(args, 1));
 					t.isOn = !t.isOn;
 					break;
 				}
-				case "drag": Drag(Need(a, 1), F(a, 2)); break;
+				case "drag": Drag(Need(args, 1), FloatArg(args, 2)); break;
 				case "send":
 				{
-					GameObject go = FindObject(Need(a, 1));
-					if (Array.IndexOf(PurchaseAnswers, Need(a, 2)) >= 0)
-						throw new ArgumentException(a[2] + " is answered by the store, the ads or a purchase popup, not sent");
-					if (a.Count > 3) go.SendMessage(Need(a, 2), Arg(string.Join(" ", a.Skip(3))), SendMessageOptions.RequireReceiver);
-					else go.SendMessage(Need(a, 2), SendMessageOptions.RequireReceiver);
+					GameObject go = FindObject(Need(args, 1));
+					if (Array.IndexOf(PurchaseAnswers, Need(args, 2)) >= 0)
+						throw new ArgumentException(args[2] + " is answered by the store, the ads or a purchase popup, not sent");
+					if (args.Count > 3) go.SendMessage(Need(args, 2), Arg(string.Join(" ", args.Skip(3))), SendMessageOptions.RequireReceiver);
+					else go.SendMessage(Need(args, 2), SendMessageOptions.RequireReceiver);
 					break;
 				}
 				case "spawn":
 				{
-					GameObject e = Get<EnemyManager>("EnemyManager").SpawnEnemy(Need(a, 1), new Vector3(F(a, 2), 0, F(a, 3)), a.Count > 4 && a[4] == "boss");
-					Console.WriteLine("spawned " + e.name + " at " + e.transform.position);
+					GameObject enemy = Get<EnemyManager>("EnemyManager").SpawnEnemy(Need(args, 1), new Vector3(FloatArg(args, 2), 0, FloatArg(args, 3)), args.Count > 4 && args[4] == "boss");
+					Console.WriteLine("spawned " + enemy.name + " at " + enemy.transform.position);
 					break;
 				}
-				case "activate": FindObject(Rest(a, 1)).SetActive(true); break;
+				case "activate": FindObject(Rest(args, 1)).SetActive(true); break;
 				case "scene":
-					SceneManager.LoadScene(Need(a, 1));
+					SceneManager.LoadScene(Need(args, 1));
 					Step();
 					break;
-				case "show": Show(FindObject(Rest(a, 1))); break;
-				case "sdk": JavaSide.Run(a.Skip(1).ToList()); break;
+				case "show": Show(FindObject(Rest(args, 1))); break;
+				case "sdk": JavaSide.Run(args.Skip(1).ToList()); break;
 				case "quit": break;
-				default: throw new ArgumentException("unknown command " + a[0]);
+				default: throw new ArgumentException("unknown command " + args[0]);
 			}
 		}
 		catch (Exception e)
@@ -222,24 +222,24 @@ public static class Game
 		return Convert.ToString(v, CultureInfo.InvariantCulture);
 	}
 
-	static string Need(List<string> a, int i)
+	static string Need(List<string> args, int i)
 	{
-		if (a.Count <= i) throw new ArgumentException("missing argument " + i + " of " + a[0]);
-		return a[i];
+		if (args.Count <= i) throw new ArgumentException("missing argument " + i + " of " + args[0]);
+		return args[i];
 	}
 
 	/// <summary>
 	/// The rest of the line from argument i (a name with spaces needs no quotes there).
 	/// </summary>
-	static string Rest(List<string> a, int i)
+	static string Rest(List<string> args, int i)
 	{
-		Need(a, i);
-		return string.Join(" ", a.Skip(i));
+		Need(args, i);
+		return string.Join(" ", args.Skip(i));
 	}
 
-	static float F(List<string> a, int i)
+	static float FloatArg(List<string> args, int i)
 	{
-		return float.Parse(Need(a, i), CultureInfo.InvariantCulture);
+		return float.Parse(Need(args, i), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>

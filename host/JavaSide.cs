@@ -14,10 +14,10 @@ using UnityEngine;
 /// </summary>
 public static class JavaSide
 {
-	public static void Run(List<string> a)
+	public static void Run(List<string> args)
 	{
-		string cmd = a.Count > 0 ? a[0] : "";
-		string rest = string.Join(" ", a.Skip(1));
+		string cmd = args.Count > 0 ? args[0] : "";
+		string rest = string.Join(" ", args.Skip(1));
 		var init = new IInitListener(
 			u => Console.WriteLine("onInitializedAction: userId=" + u.userId + " userName=" + u.userName + " userToken=" + u.userToken),
 			m => Console.WriteLine("onInitializeFailedAction: " + m));
@@ -30,14 +30,14 @@ public static class JavaSide
 			m => Console.WriteLine("onFailureAction: " + m));
 		switch (cmd)
 		{
-			case "init": init.onInitialized(new AndroidJavaObject(new JUserInfo(At(a, 1), At(a, 2), At(a, 3)))); break;
+			case "init": init.onInitialized(new AndroidJavaObject(new JUserInfo(At(args, 1), At(args, 2), At(args, 3)))); break;
 			case "initfail": init.onInitializeFailed(rest); break;
-			case "pay": pay.onPaid(new AndroidJavaObject(new JPayResult(At(a, 1), At(a, 2), At(a, 3), At(a, 4)))); break;
+			case "pay": pay.onPaid(new AndroidJavaObject(new JPayResult(At(args, 1), At(args, 2), At(args, 3), At(args, 4)))); break;
 			case "payfail": pay.onPayFailed(rest); break;
 			case "query":
 			{
 				var infos = new JList();
-				foreach (string s in a.Skip(1))
+				foreach (string s in args.Skip(1))
 				{
 					string[] p = s.Split(',');
 					infos.items.Add(new JPurchaseInfo(Part(p, 0), Part(p, 1), Part(p, 2), Part(p, 3)));
@@ -50,7 +50,7 @@ public static class JavaSide
 		}
 	}
 
-	static string At(List<string> a, int i) { return i < a.Count ? a[i] : ""; }
+	static string At(List<string> args, int i) { return i < args.Count ? args[i] : ""; }
 	static string Part(string[] p, int i) { return i < p.Length ? p[i] : ""; }
 
 	// The Java classes of the SDK, as the managed objects AndroidJavaObject wraps.
@@ -66,7 +66,7 @@ public static class JavaSide
 	class JPayResult
 	{
 		readonly string productId, cpOrderId, productName, extension;
-		public JPayResult(string a, string b, string c, string d) { productId = a; cpOrderId = b; productName = c; extension = d; }
+		public JPayResult(string productId, string cpOrderId, string productName, string extension) { this.productId = productId; this.cpOrderId = cpOrderId; this.productName = productName; this.extension = extension; }
 		public string getProductId() { return productId; }
 		public string getCpOrderId() { return cpOrderId; }
 		public string getProductName() { return productName; }
@@ -76,7 +76,7 @@ public static class JavaSide
 	class JPurchaseInfo
 	{
 		readonly string itemType, cpOrderId, productId, extension;
-		public JPurchaseInfo(string a, string b, string c, string d) { itemType = a; cpOrderId = b; productId = c; extension = d; }
+		public JPurchaseInfo(string itemType, string cpOrderId, string productId, string extension) { this.itemType = itemType; this.cpOrderId = cpOrderId; this.productId = productId; this.extension = extension; }
 		public string getItemType() { return itemType; }
 		public string getCpOrderId() { return cpOrderId; }
 		public string getProductId() { return productId; }

@@ -52,8 +52,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The first commit has no loader script, so the scene's part is done here: every table
-	/// through TableManager, then on to Ready.
+	/// The scripts have no loader for this scene, so its part is done here: every table through
+	/// TableManager, then on to Ready.
 	/// </summary>
 	static void LoadAsync()
 	{
