@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public AndroidJavaObject(object target) { m_target = target; }
 
-		public void Call(string methodName, params object[] args) => Invoke(methodName, args);
 
 		/// <summary>The result converted to T; a non-primitive, non-string result is wrapped when T is AndroidJavaObject.</summary>
 		public T Call<T>(string methodName, params object[] args)

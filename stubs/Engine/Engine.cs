@@ -44,7 +44,7 @@ namespace UnityEngine
 			Physics.RunAll(dt);
 			RunUpdate("LateUpdate");
 			RunCoroutines(true);
-			ProcessDestroys(false);
+			ProcessDestroys();
 			SceneManager.ProcessPending();
 			Cleanup();
 		}
@@ -217,13 +217,13 @@ namespace UnityEngine
 			s_destroyQueue.Add((obj, Time.s_time + t));
 		}
 
-		internal static void ProcessDestroys(bool all)
+		internal static void ProcessDestroys()
 		{
 			for (int guard = 0; guard < 100; guard++)
 			{
 				var due = new List<Object>();
 				for (int i = s_destroyQueue.Count - 1; i >= 0; i--)
-					if (all || s_destroyQueue[i].time <= Time.s_time + 1e-5)
+					if (s_destroyQueue[i].time <= Time.s_time + 1e-5)
 					{
 						due.Insert(0, s_destroyQueue[i].obj);
 						s_destroyQueue.RemoveAt(i);

@@ -38,10 +38,10 @@ namespace UnityEngine
 		public override int GetHashCode() => m_instanceId;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, true, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
+		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, position, rotation);
 
 		/// <summary>Destroyed at the end of the frame (or the first frame end at least t seconds later).</summary>
 		public static void Destroy(Object obj, float t = 0f) => Engine.ScheduleDestroy(obj, t);
@@ -94,7 +94,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => m_transform;
-		public GameObject gameObject => this;
 		public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
 		public bool CompareTag(string tag) => m_tag == tag;
 		public bool activeSelf => m_activeSelf;
@@ -240,9 +239,7 @@ namespace UnityEngine
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 		public bool CompareTag(string tag) => m_gameObject.CompareTag(tag);
 
-		public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
 

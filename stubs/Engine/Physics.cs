@@ -41,7 +41,6 @@ namespace UnityEngine
 		internal Collision(Collider other) { collider = other; }
 		public Collider collider { get; }
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	[Flags]
@@ -153,8 +152,8 @@ namespace UnityEngine
 
 		static void Send(Collider a, Collider b, string message, bool collision)
 		{
-			if (a.IsLive) Engine.Deliver(a.gameObject, message, collision ? new Collision(b) : (object)b);
-			if (b.IsLive) Engine.Deliver(b.gameObject, message, collision ? new Collision(a) : (object)a);
+			if (a.IsLive) Engine.Deliver(a.gameObject, message, collision ? new Collision(b) : b);
+			if (b.IsLive) Engine.Deliver(b.gameObject, message, collision ? new Collision(a) : a);
 		}
 
 		internal static void Reset() => s_pairs.Clear();

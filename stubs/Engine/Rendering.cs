@@ -12,11 +12,8 @@ namespace UnityEngine
 		public Material() { }
 		public Material(string name) { this.name = name; }
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string name, Color value) { m_colors[name] = value; }
-		public Color GetColor(string name) => m_colors.TryGetValue(name, out Color c) ? c : Color.white;
 		public void SetFloat(string name, float value) { m_floats[name] = value; }
-		public float GetFloat(string name) => m_floats.TryGetValue(name, out float f) ? f : 0f;
 	}
 
 	public sealed class MaterialPropertyBlock
@@ -28,7 +25,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { m_colors[name] = value; }
 		public Color GetColor(string name) => m_colors.TryGetValue(name, out Color c) ? c : new Color(0, 0, 0, 0);
 		public void SetFloat(string name, float value) { m_floats[name] = value; }
-		public float GetFloat(string name) => m_floats.TryGetValue(name, out float f) ? f : 0f;
 
 		internal void CopyFrom(MaterialPropertyBlock o)
 		{

@@ -136,7 +136,7 @@ namespace UnityEngine
 	/// <summary>Object.Instantiate: clones a hierarchy and its serialized fields, remapping inner references.</summary>
 	internal static class Cloner
 	{
-		internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
@@ -155,18 +155,12 @@ namespace UnityEngine
 			root.name = srcRoot.name + "(Clone)";
 
 			Transform rt = root.m_transform;
-			if (IsNullT(parent)) parent = null;
-			if (parent != null)
-			{
-				rt.m_parent = parent;
-				parent.m_children.Add(rt);
-			}
 			if (position.HasValue)
 			{
 				rt.position = position.Value;
 				rt.rotation = rotation.Value;
 			}
-			else if (parent == null || worldSpace)
+			else
 			{
 				rt.position = srcRoot.m_transform.position;
 				rt.rotation = srcRoot.m_transform.rotation;
@@ -182,8 +176,6 @@ namespace UnityEngine
 			if (root.activeInHierarchy) Engine.Propagate(root, true);
 			return map[original];
 		}
-
-		static bool IsNullT(Transform t) => Object.IsNull(t);
 
 		static GameObject CloneObject(GameObject src, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
 		{

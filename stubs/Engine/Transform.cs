@@ -1,13 +1,11 @@
 // Stand-in for Unity's engine (Transform: a TRS hierarchy), not the real one.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum Space { World = 0, Self = 1 }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 m_localPosition;
 		internal Quaternion m_localRotation = Quaternion.identity;
@@ -118,6 +116,5 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 
-		public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 	}
 }

@@ -2,7 +2,6 @@
 // It is not the real one: no ad is ever loaded, so a reward request is answered "no ad". Only a
 // test's own call (MakeAdReadyForTest) makes an ad ready; the next request then completes it at
 // once and gives its reward.
-using UnityEngine;
 
 public enum RewardType
 {

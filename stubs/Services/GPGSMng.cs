@@ -1,7 +1,6 @@
 // Stand-in for the games service (Google Play Games Services achievements, GPGSMng).
 // It is not the real one: nothing is sent anywhere; the reported ids are kept here and logged.
 using System.Collections.Generic;
-using UnityEngine;
 
 public class GPGSMng : csSingleton<GPGSMng>
 {
